@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
 
 /// <summary>
 /// The project's assets, made once for the run: the shared manager, the chunk assets and the
@@ -7,10 +9,13 @@ using UnityEngine;
 public static class Assets
 {
     public static GameplayManagerSO Manager { get; private set; }
+    public static VolumeProfile GammaProfile { get; private set; }
 
     public static void Create()
     {
         Manager = Engine.Asset(ScriptableObject.CreateInstance<GameplayManagerSO>(), "GameplayManagerSO");
+        GammaProfile = Engine.Asset(ScriptableObject.CreateInstance<VolumeProfile>(), "Gamma Profile");
+        GammaProfile.Add<ColorAdjustments>();
     }
 
     /// <summary>

@@ -1,4 +1,7 @@
+using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// Shared helpers for the scene builders: objects at a place, components with their inspector
@@ -37,6 +40,43 @@ public static class Build
             cam.tag = "MainCamera";
         }
         return cam;
+    }
+
+    public static Image Image(string _name, Transform _parent, bool _active = true)
+    {
+        Image image = Add<Image>(_name, _parent);
+        image.gameObject.SetActive(_active);
+        return image;
+    }
+
+    public static TextMeshProUGUI Text(string _name, Transform _parent, string _text, bool _active = true)
+    {
+        TextMeshProUGUI text = Add<TextMeshProUGUI>(_name, _parent);
+        text.text = _text;
+        text.gameObject.SetActive(_active);
+        return text;
+    }
+
+    /// <summary>A button with its click and hover sounds, wired to its calls as the scene file holds them.</summary>
+    public static Button Button(string _name, Transform _parent, params UnityAction[] _onClick)
+    {
+        Button button = Add<Button>(_name, _parent);
+        button.gameObject.AddComponent<ButtonSFX>();
+        foreach (UnityAction call in _onClick)
+        {
+            button.onClick.AddListener(call);
+        }
+        return button;
+    }
+
+    public static Slider Slider(string _name, Transform _parent, float _min, float _max, UnityAction<float> _onChange)
+    {
+        Slider slider = Add<Slider>(_name, _parent);
+        slider.minValue = _min;
+        slider.maxValue = _max;
+        slider.onValueChanged.AddListener(_onChange);
+        slider.gameObject.AddComponent<SliderSFX>();
+        return slider;
     }
 
     public static Texture2D Texture(string _name, int _width, int _height, Color _colour)

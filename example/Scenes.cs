@@ -3,11 +3,14 @@ using UnityEngine;
 /// <summary>
 /// The scenes of the game, built in code as their scene files would hold them.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
         Engine.RegisterScene("Sandbox", BuildSandbox);
+        Engine.RegisterScene("Main Menu", BuildMainMenu);
+        Engine.RegisterScene("Level TUT", () => Build.Object("Placeholder"));
+        Engine.RegisterScene("End Credits", () => Build.Object("Placeholder"));
     }
 
     /// <summary>

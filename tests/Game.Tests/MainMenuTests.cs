@@ -1,0 +1,108 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J1 to J4, through the Main Menu scene.</summary>
+public class MainMenuTests : GameTest
+{
+    private static float Alpha(string _name) => Find<Graphic>(_name).color.a;
+    private static bool Active(string _name) => Engine.Find(_name).activeInHierarchy;
+    private static bool Interactable(string _name) => Find<Selectable>(_name).interactable;
+
+    [Fact]
+    public void J1_PagesFadeInAndOutAndTheirButtonsWaitForTheFade()
+    {
+        Play("Main Menu", "wait 0.5");
+        Assert.InRange(Alpha("Menu Panel"), 0.3f, 0.7f);
+        Assert.False(Interactable("Poem"));
+
+        Play(null, "wait 0.6\nclick Poem\nwait 0.5");
+        Assert.False(Interactable("Play"));
+        Assert.False(Interactable("Poem Back"));
+        Assert.InRange(Alpha("Poem Panel"), 0.3f, 0.7f);
+        Assert.InRange(Alpha("Menu Panel"), 0.3f, 0.7f);
+        Assert.False(Active("Hidden"));
+
+        Play(null, "wait 0.6");
+        Assert.True(Interactable("Poem Back"));
+        Assert.Equal(1, Alpha("Poem Panel"));
+        Assert.False(Active("Menu Panel"));
+
+        Play(null, "click Poem Back\nwait 1.1");
+        Assert.False(Active("Poem Panel"));
+        Assert.True(Active("Hidden") && Active("Menu Panel") && Interactable("Controls"));
+    }
+
+    [Fact]
+    public void J1_RequestsDuringAFadeAreIgnoredAndCreditsHideTheTitle()
+    {
+        Play("Main Menu", "frames 5\nclick Hidden\nwait 1.1");
+        Assert.False(Active("Hidden Page Panel"));
+
+        Play(null, "click Credits\nwait 1.6");
+        Assert.True(Active("Credits Page Panel"));
+        Assert.False(Active("Title"));
+
+        Play(null, "click Credits Page Back\nwait 1.6");
+        Assert.True(Active("Title"));
+        Assert.Equal(1, Alpha("Title"));
+    }
+
+    [Fact]
+    public void J2_SettingsReachTheBusesAndTheFilterAndComeBackNextRun()
+    {
+        Play("Main Menu", "frames 1");
+        Assert.Contains("\"masterVolume\":1", PlayerPrefs.GetString("Settings"));
+
+        Play(null, "wait 1.1\nclick Settings\nwait 1.1\nslide Master 0.3\nslide Music 0.4\nslide SFX 0.6\nslide Gamma 1.5");
+        Assert.Equal(0.3f, FMODUnity.RuntimeManager.BusVolume("bus:/Master"));
+        Assert.Equal(0.4f, FMODUnity.RuntimeManager.BusVolume("bus:/Master/MX"));
+        Assert.Equal(0.6f, FMODUnity.RuntimeManager.BusVolume("bus:/Master/SFX"));
+        Assets.GammaProfile.TryGet(out UnityEngine.Rendering.Universal.ColorAdjustments filter);
+        Assert.Equal(Mathf.Pow(2, 0.5f), filter.colorFilter.value.r, 4);
+
+        Play(null, "click Settings Back\nwait 1.1\nclick Quit\nwait 1.1");
+        Assert.True(Engine.QuitRequested);
+        Engine.Reset();
+        PlayerPrefs.path = prefsPath;
+        Assert.Contains("\"musicVolume\":0.4", PlayerPrefs.GetString("Settings"));
+        Program.Setup();
+        Play("Main Menu", "frames 1");
+        Assert.Equal(0.4f, Find<Slider>("Music").value);
+        Assert.Equal(1.5f, Find<Slider>("Gamma").value, 4);
+        Assert.Equal(0.6f, FMODUnity.RuntimeManager.BusVolume("bus:/Master/SFX"));
+        Assets.GammaProfile.TryGet(out filter);
+        Assert.Equal(Mathf.Pow(2, 0.5f), filter.colorFilter.value.g, 4);
+    }
+
+    [Fact]
+    public void J3_PlayAndEndCreditsLoadTheirScenesAfterTheFade()
+    {
+        Play("Main Menu", "wait 1.1\nclick Play\nwait 0.9");
+        Assert.Equal("Main Menu", Engine.SceneName);
+        Play(null, "wait 0.2");
+        Assert.Equal("Level TUT", Engine.SceneName);
+        Assert.Equal(1, Count("trigger FadeToBlack"));
+
+        SceneManagerLoad("Main Menu");
+        Play(null, "wait 1.1\nclick End Credits\nwait 1.1");
+        Assert.Equal("End Credits", Engine.SceneName);
+    }
+
+    private static void SceneManagerLoad(string _scene) => UnityEngine.SceneManagement.SceneManager.LoadScene(_scene);
+
+    [Fact]
+    public void J4_ButtonsAndSlidersPlayTheirSounds()
+    {
+        Play("Main Menu", "wait 1.1\nhover Play\nclick Controls");
+        Assert.Equal(2, Find<Button>("Play").GetComponents<FMODUnity.StudioEventEmitter>().Length);
+        Assert.Equal(1, Count("FMOD play event:/Main Menu/SFX_Menu_Highlight"));
+        Assert.Equal(1, Count("FMOD play event:/Main Menu/SFX_Menu_Select"));
+
+        Play(null, "wait 1.1\nclick Controls Back\nwait 1.1\nclick Settings\nwait 1.1\nslide SFX 0.2");
+        Assert.Equal(new[] { "> slide SFX 0.2", "FMOD play event:/Main Menu/SFX_Menu_Slider_Hold", "FMOD bus bus:/Master/SFX: volume 0.20",
+            "FMOD play event:/Main Menu/SFX_Menu_Slider_Release", "FMOD stop event:/Main Menu/SFX_Menu_Slider_Hold" },
+            Engine.Output.GetRange(Engine.Output.Count - 5, 5));
+    }
+}
