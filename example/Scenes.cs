@@ -9,7 +9,9 @@ public static partial class Scenes
     {
         Engine.RegisterScene("Sandbox", BuildSandbox);
         Engine.RegisterScene("Main Menu", BuildMainMenu);
-        Engine.RegisterScene("Level TUT", () => Build.Object("Placeholder"));
+        Engine.RegisterScene("Level TUT", () => BuildLevelOne("Level TUT", "Level 1", true));
+        Engine.RegisterScene("Level 1", () => BuildLevelOne("Level 1", "Level 5", false));
+        Engine.RegisterScene("Level 5", () => Build.Object("Placeholder"));
         Engine.RegisterScene("End Credits", () => Build.Object("Placeholder"));
     }
 

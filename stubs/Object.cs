@@ -35,6 +35,7 @@ namespace UnityEngine
         internal bool selfActive = true;
         internal bool isAsset;
         internal bool keepOnLoad;
+        internal bool validated;
         internal int sceneLoad;
 
         public int layer;
@@ -59,6 +60,9 @@ namespace UnityEngine
         public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public void SendMessage(string methodName) => Engine.SendMessage(this, methodName);
+
+        internal IEnumerable<Component> GetComponentsInChildrenAll() =>
+            components.Concat(transform.children.SelectMany(child => child.gameObject.GetComponentsInChildrenAll())).ToList();
     }
 
     public class Component : Object
