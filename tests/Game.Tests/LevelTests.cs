@@ -1,0 +1,264 @@
+using FMODUnity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J5, J6 and J10 to J15, J19, J20, through the Level 1 and Level TUT scenes.</summary>
+public class LevelTests : GameTest
+{
+    public const string WalkToNPC = "down D\nwait 1.6\nup D\nframes 5\n";
+
+    protected static GameplayManagerSO Manager => Assets.Manager;
+    protected static float Parameter(string _name)
+    {
+        RuntimeManager.StudioSystem.getParameterByName(_name, out float value);
+        return value;
+    }
+    private static bool Active(string _name) => Engine.Find(_name).activeInHierarchy;
+
+    [Fact]
+    public void J5_WalkingMovesThePlayerAndTheCameraFollowsAndBobs()
+    {
+        Play("Level 1", "down D\nframes 10\nup D\nframes 1");
+        Transform player = Engine.Find("Player").transform;
+        Assert.Equal(0.5f, player.position.x, 4);
+        Transform rig = Engine.Find("Camera Rig").transform;
+        Assert.InRange(rig.position.x, 0.1f, 0.5f);
+
+        Play(null, "down LeftShift\ndown D\nwait 4.6");
+        Assert.NotEqual(0, rig.position.y);
+        Assert.Equal(0.5f + 229 * 0.05f, player.position.x, 3);
+        Assert.True(Count("FMOD play event:/Player/Footsteps") > 0);
+
+        Manager.SetPlayerMovementState(false);
+        Play(null, "frames 10");
+        Assert.Equal(0.5f + 229 * 0.05f, player.position.x, 3);
+    }
+
+    [Fact]
+    public void J6_TheTriggerShowsTheButtonsAndStartOpensTheConversation()
+    {
+        Play("Level 1", "wait 4.2\n" + WalkToNPC);
+        Assert.True(Active("Convo Start") && Active("Convo Exit"));
+
+        Play(null, "click Convo Start\nframes 2");
+        Assert.True(Active("Conversation 1"));
+        Assert.False(Active("Convo Start"));
+        Assert.True(Find<TextMeshProUGUI>("Clock").color == Color.red);
+        Assert.Equal(2f, Field(Find<Timer>("Timer"), "timeMulti"));
+        Assert.False(Find<PlayerManager>("Player").GetComponent<BoxCollider2D>().enabled);
+
+        Manager.OutOfConversation();
+        Play(null, "frames 2");
+        Assert.Equal(1f, Field(Find<Timer>("Timer"), "timeMulti"));
+        Assert.True(Find<TextMeshProUGUI>("Clock").color == Color.black);
+        Assert.True(Active("Convo Start"));
+        Play(null, "down A\nwait 1\nup A\nframes 2");
+        Assert.False(Active("Convo Start"));
+    }
+
+    [Fact]
+    public void J6_WhichConversationOpensFollowsTheWorkAndTheFirstConversation()
+    {
+        Play("Level 1", "frames 1");
+        Manager.ActivateCurrentConversation();
+        Assert.True(Active("Conversation 1"));
+
+        Engine.Find("Conversation 1").SetActive(false);
+        Manager.FinishedWork();
+        Manager.ActivateCurrentConversation();
+        Assert.True(Active("Conversation 1"));
+        Assert.False(Active("Conversation 2"));
+
+        Manager.FinishedConvoOne();
+        Manager.ActivateCurrentConversation();
+        Assert.True(Active("Conversation 2"));
+    }
+
+    [Fact]
+    public void J10_TheTimerCountsDownTicksAndEndsRed()
+    {
+        Play("Level 1", "wait 0.9");
+        Assert.Equal("02 : 29", Find<TextMeshProUGUI>("Clock").text);
+
+        Find<Timer>("Timer").Set("totalSeconds", 31f);
+        Play(null, "wait 1.02");
+        Assert.Equal(1, Count("FMOD play event:/UI/Timer_Tick"));
+        Assert.True(Find<Timer>("Timer").IsCallingTickEvent);
+
+        Play(null, "wait 30");
+        Timer timer = Find<Timer>("Timer");
+        Assert.False(timer.enabled);
+        Assert.True(Find<Image>("Timer Background").color == Color.red && Find<Image>("Arrow 2").color == Color.red);
+        Assert.Equal(1, Count("FMOD play event:/UI/Timer_End"));
+        Assert.Equal(1, Count("FMOD stop event:/UI/Timer_Tick"));
+    }
+
+    [Fact]
+    public void J10_LevelOverFreezesTheClockAndReturnsTheTimeLeft()
+    {
+        Play("Level 1", "wait 1");
+        float left = Find<Timer>("Timer").LevelOver();
+        Play(null, "wait 1");
+        Assert.Equal(149f, left, 1);
+        Assert.Equal(left, Find<Timer>("Timer").LevelOver());
+    }
+
+    [Fact]
+    public void J11_TheExitTriggerShowsSuccessOrFailure()
+    {
+        Play("Level 1", "wait 1");
+        Engine.Find("Exit Trigger").transform.position = Vector3.zero;
+        Manager.ActivateSceneExitTrigger();
+        Play(null, "wait 2");
+        TextMeshProUGUI result = Find<TextMeshProUGUI>("Job Result");
+        Assert.True(Active("End Screen"));
+        Assert.Equal("Job done", result.text);
+        Assert.True(result.color == Color.green);
+        Assert.Equal(1, Count("trigger Enabled"));
+        Assert.Equal(1, Count("FMOD play event:/UI/Work_Success"));
+        Assert.Equal(1, Count("FMOD play event:/UI/Email"));
+        Assert.False(Find<TrailRenderer>("Trail").enabled);
+        Assert.Equal(1, Count("FMOD stop event:/UI/Timer_Tick"));
+
+        Find<Timer>("Timer").Set("totalSeconds", 0f);
+        Find<EndScreenManager>("End Screen").CheckTime();
+        Assert.Equal("Job failed", result.text);
+        Assert.True(result.color == Color.red);
+    }
+
+    [Fact]
+    public void J12_EscapePausesAndResumesAndQuitLoadsTheMenu()
+    {
+        Play("Level 1", "wait 4.2\npress Escape\nframes 1");
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(1, Parameter("isPaused"));
+        Assert.False(Active("Trail"));
+        Assert.False(Find<ImageManager>("Work").enabled);
+        Assert.False(Find<PlayerManager>("Player").GetComponent<BoxCollider2D>().enabled);
+        Assert.True(Active("Continue") && Active("Darkness"));
+
+        Play(null, "press Escape\nframes 1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(0, Parameter("isPaused"));
+        Assert.True(Active("Trail"));
+        Assert.True(Find<PlayerManager>("Player").GetComponent<BoxCollider2D>().enabled);
+
+        Play(null, "click Pause\nclick Quit To Menu\nframes 1");
+        Assert.Equal("Main Menu", Engine.SceneName);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void J12_ResumingKeepsMovementOffWhileDrawing()
+    {
+        Play("Level 1", "wait 4.2");
+        Manager.SetDrawingState(true);
+        Play(null, "click Pause\nclick Continue\nframes 1");
+        Assert.False(Find<PlayerManager>("Player").GetComponent<BoxCollider2D>().enabled);
+        Assert.True(Find<ImageManager>("Work").enabled);
+    }
+
+    [Fact]
+    public void J13_FadeInShowsThePauseMenuAndNextLoadsTheNextScene()
+    {
+        Play("Main Menu", "wait 1.1\nclick Play\nwait 1.1");
+        Assert.Equal("Level TUT", Engine.SceneName);
+        GameObject gamma = Engine.Find("GammaDDOL");
+
+        SceneManagerLoad("Level 1");
+        Play(null, "wait 3.9");
+        Assert.Equal(1, Parameter("Unity_Level"));
+        Assert.False(Active("Pause Menu"));
+        Play(null, "wait 0.2");
+        Assert.True(Active("Pause Menu"));
+
+        Manager.ActiveEndScreen();
+        Play(null, "click Next\nwait 0.9");
+        Assert.Equal("Level 1", Engine.SceneName);
+        Play(null, "wait 0.2");
+        Assert.Equal("Level 5", Engine.SceneName);
+        Assert.True(Manager.Player == null && Manager.GameTimer == null);
+
+        SceneManagerLoad("Main Menu");
+        Play(null, "frames 2");
+        Assert.True(gamma != null);
+        Assert.Same(gamma, Engine.Find("GammaDDOL"));
+    }
+
+    private static void SceneManagerLoad(string _scene) => UnityEngine.SceneManagement.SceneManager.LoadScene(_scene);
+
+    [Fact]
+    public void J14_TheTutorialStartsLockedWithThePauseMenuShown()
+    {
+        RuntimeManager.StudioSystem.setParameterByName("Music_FadeOut", 0.2f);
+        Play("Level TUT", "frames 1");
+        Assert.Equal(1, Manager.BrushIndex);
+        Assert.Equal(0, Parameter("Unity_Level"));
+        Assert.Equal(1, Parameter("Music_FadeOut"));
+        Assert.True(Active("Pause Menu"));
+        Play(null, "down D\nwait 1\nup D");
+        Assert.Equal(0, Find<PlayerManager>("Player").transform.position.x);
+
+        Play(null, "wait 2.1\ndown D\nframes 3");
+        Assert.True(Find<PlayerManager>("Player").transform.position.x > 0);
+
+        Manager.ActiveEndScreen();
+        Assert.Equal(1, Count("trigger Tutorial"));
+    }
+
+    [Fact]
+    public void J15_MusicFadesOutAndANewFadeReplacesTheRunningOne()
+    {
+        Play("Level 1", "click Music\nwait 2.5");
+        Assert.Equal(1, Parameter("PC_Footsteps"));
+        Assert.InRange(Parameter("Music_FadeOut"), 0.45f, 0.55f);
+
+        Play(null, "click Music\nwait 1.25");
+        Assert.Equal(0, Parameter("PC_Footsteps"));
+        Assert.InRange(Parameter("Music_FadeOut"), 0.7f, 0.8f);
+        Play(null, "wait 1.3");
+        Assert.Equal(1, Parameter("Music_FadeOut"));
+    }
+
+    [Fact]
+    public void J19_TheNPCGetsItsTriggersAndSounds()
+    {
+        Play("Level 1", "frames 1");
+        Manager.CallNPCHappy();
+        Manager.CallNPCSad();
+        Manager.CallNPCConvoEnd();
+        Engine.Find("Conversation 1").SetActive(true);
+        Manager.CallNPCSLvl4();
+        foreach (string trigger in new[] { "GoToHappy", "GoToSad", "GoToConvoEnd", "IsLevel4" })
+        {
+            Assert.Equal(1, Count("Animator NPC: trigger " + trigger));
+        }
+        Assert.Equal(15, Engine.Find("NPC").layer);
+        Assert.Equal(15, Engine.Find("NPC Sad").layer);
+        Assert.False(Active("Conversation 1"));
+
+        NPCController npc = Find<NPCController>("NPC");
+        npc.CallSad();
+        npc.CallLvl4Cry();
+        Assert.Equal(1, Count("FMOD play event:/NPC/Sad"));
+        Assert.Equal(1, Count("FMOD play event:/NPC/Cry"));
+    }
+
+    [Fact]
+    public void J20_ClickablesAnswerTheMouseAndTheHintFlashes()
+    {
+        Play("Level 1", "mouse 1824 864\nframes 1\npress Mouse0\nmouse 1824 216\nframes 1\npress Mouse0\nframes 1");
+        Assert.Equal(new[] { "FMOD play event:/UI/Hover", "FMOD play event:/NPC/Happy", "FMOD play event:/UI/Click" },
+            Engine.Output.FindAll(l => l.Contains("/UI/Hover") || l.Contains("/NPC/Happy") || l.Contains("/UI/Click")));
+        Assert.True(Active("Orange Particles"));
+
+        Play(null, "wait 1");
+        Assert.Equal(1, Count("trigger HighlightTxt"));
+        Play(null, "wait 7.8");
+        Assert.Equal(1, Count("trigger HighlightTxt"));
+        Play(null, "wait 0.3");
+        Assert.Equal(2, Count("trigger HighlightTxt"));
+    }
+}
