@@ -82,11 +82,9 @@ public class GameplayManagerSO : ScriptableObject
 
     public void SetPlayer(PlayerManager _player, bool _showUpInEvents = false)
     {
-        // Inside this branch the argument is null, so reading its name throws; the log line is not
-        // reached safely.
         if (_player == null)
         {
-            Debug.Log(player.name + "is null please set");
+            Debug.Log("Player is null please set");
             return;
         }
 
@@ -97,7 +95,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_camera == null)
         {
-            Debug.Log(_camera.name + "is null please set");
+            Debug.Log("Camera is null please set");
             return;
         }
 
@@ -108,7 +106,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_work == null)
         {
-            Debug.Log(_work.name + " is null please set");
+            Debug.Log("Work Manager is null please set");
             return;
         }
 
@@ -119,7 +117,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_convo1 == null)
         {
-            Debug.Log(_convo1.name + " is null please set");
+            Debug.Log("Convo 1 is null please set");
             return;
         }
 
@@ -130,7 +128,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_convo2 == null)
         {
-            Debug.Log(_convo2.name + " is null please set");
+            Debug.Log("Convo 2 is null please set");
             return;
         }
 
@@ -141,7 +139,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_endScreenManager == null)
         {
-            Debug.Log(_endScreenManager.name + " is null please set");
+            Debug.Log("End Screen Manager is null please set");
             return;
         }
 
@@ -152,7 +150,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_convoTrigger == null)
         {
-            Debug.Log(_convoTrigger.name + " is null please set");
+            Debug.Log("Conversation Trigger is null please set");
             return;
         }
 
@@ -163,7 +161,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_button == null)
         {
-            Debug.Log(_button.name + " is null please set");
+            Debug.Log("Convo Exit Button is null please set");
             return;
         }
 
@@ -174,7 +172,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_button == null)
         {
-            Debug.Log(_button.name + " is null please set");
+            Debug.Log("Convo Start Button is null please set");
             return;
         }
 
@@ -190,7 +188,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if(_sceneExitTrigger == null)
         {
-            Debug.Log(_sceneExitTrigger.name + " is null please set");
+            Debug.Log("Exit Trigger is null please set");
             return;
         }
 
@@ -201,7 +199,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if(_sceneSwapper == null)
         {
-            Debug.Log(_sceneSwapper.name + " is null please set");
+            Debug.Log("Scene Swapper is null please set");
             return;
         }
 
@@ -212,7 +210,7 @@ public class GameplayManagerSO : ScriptableObject
     {
         if (_pauseMenu == null)
         {
-            Debug.Log(_pauseMenu.name + " is null please set");
+            Debug.Log("Pause Menu is null please set");
             return;
         }
 

@@ -11,11 +11,10 @@ public class TriggerManager : MonoBehaviour
 
     private void Awake()
     {
-        // Exits early, leaving no triggers or buttons registered; the log line dereferences the
-        // null reference.
+        // Exits early, leaving no triggers or buttons registered.
         if(conversationTrigger == null)
         {
-            Debug.Log(conversationTrigger.name + " Is Null.");
+            Debug.Log("Conversation Trigger Is Null.");
             return;
         }
 
