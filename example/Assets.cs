@@ -28,6 +28,7 @@ public static class Assets
         Controller("Work", "", 0.5f, (0.1f, "CallPaperSlideUp"));
         Controller("Work Chunk", "FlashUI", 0.3f);
         Controller("Work Hint", "HighlightTxt", 1, (1f, "CallAnimationOver"));
+        Controller("Credits", "", 10, (2f, "CallSkipButtonActive"), (10f, "CallSceneSwap"));
     }
 
     /// <summary>An asset made on first use and kept for the rest of the run.</summary>

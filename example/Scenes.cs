@@ -11,8 +11,9 @@ public static partial class Scenes
         Engine.RegisterScene("Main Menu", BuildMainMenu);
         Engine.RegisterScene("Level TUT", () => BuildLevelOne("Level TUT", "Level 1", true));
         Engine.RegisterScene("Level 1", () => BuildLevelOne("Level 1", "Level 5", false));
-        Engine.RegisterScene("Level 5", () => Build.Object("Placeholder"));
-        Engine.RegisterScene("End Credits", () => Build.Object("Placeholder"));
+        Engine.RegisterScene("Level 5", BuildLevelFive);
+        Engine.RegisterScene("Level 6", BuildLevelSix);
+        Engine.RegisterScene("End Credits", BuildEndCredits);
     }
 
     /// <summary>

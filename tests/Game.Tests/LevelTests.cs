@@ -179,7 +179,8 @@ public class LevelTests : GameTest
         Assert.Equal("Level 1", Engine.SceneName);
         Play(null, "wait 0.2");
         Assert.Equal("Level 5", Engine.SceneName);
-        Assert.True(Manager.Player == null && Manager.GameTimer == null);
+        Assert.Null(Field(Manager, "npcAnimator"));
+        Assert.Null(Field(Manager, "convoStartButton"));
 
         SceneManagerLoad("Main Menu");
         Play(null, "frames 2");
