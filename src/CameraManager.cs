@@ -73,9 +73,8 @@ public class CameraManager : MonoBehaviour
 
             Vector2 oneDDistance = new Vector2(Mathf.Abs(dist.x), Mathf.Abs(dist.y));
 
-            // Reset to false every frame and never set true here, so the cursor offset below does
-            // not run.
-            moveViewPort = false;
+            // Leans toward the cursor only while it is outside the dead zone on either axis.
+            moveViewPort = oneDDistance.x > cursorDeadzoneSize.x || oneDDistance.y > cursorDeadzoneSize.y;
 
             // Normalized so any offset moves the camera at most one unit.
             dist = dist.normalized;

@@ -263,9 +263,6 @@ public class ConversationManager : Manager
 
     public void HardResetAll()
     {
-        // chunksHolders is emptied first, so the loop bound is zero and RemoveChunk is never
-        // called; the holder objects stay in the scene.
-        chunksHolders.Clear();
         // For ALL messages in convo list
         for (int i = chunksHolders.Count, j = 0; j < i; ++j)
         {

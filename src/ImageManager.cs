@@ -46,6 +46,7 @@ public class ImageManager : Manager
     private void OnValidate()
     {
         SliderValidation();
+        BrushWeightingValidation();
     }
     #endregion
     // Start is called before the first frame update

@@ -18,7 +18,7 @@ public class Level6CinematicController : MonoBehaviour
     [SerializeField] private float zoomDelay = 10;
 
     /// <summary>
-    /// Not serialized and only used by ScreenFade, which nothing here starts.
+    /// Not serialized; the length of ScreenFade, which runs alongside the zoom.
     /// </summary>
     private float screenFadeDelay = 10;
     [SerializeField] private float screenBlackDelay = 10;
@@ -28,6 +28,7 @@ public class Level6CinematicController : MonoBehaviour
     public void CallSceneFade()
     {
         StartCoroutine(CameraZoom(ortho, fov, zoomDelay));
+        StartCoroutine(ScreenFade());
     }
     private IEnumerator CameraZoom(float _newOrthoSize, float _newFOV, float _delay)
     {

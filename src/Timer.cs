@@ -7,7 +7,7 @@ using TMPro;
 
 /// <summary>
 /// Counts down from startTime (minutes, seconds), faster during conversations, with a ticking sound
-/// for the last 30 s and an end sound at zero.
+/// from warningTime on and an end sound at zero.
 /// </summary>
 public class Timer : MonoBehaviour
 {
@@ -123,8 +123,8 @@ public class Timer : MonoBehaviour
 
         timer.text = CalcuelateDigitalClockValues(totalSeconds);
 
-        // The tick starts at a fixed 30 s threshold, whatever warningTime holds.
-        if (!callTickEvent && totalSeconds <= 30)
+        // The tick starts once the time left reaches warningTime.
+        if (!callTickEvent && totalSeconds <= totalWarningSeconds)
         {
             callTickEvent = true;
             tickSound.Play();

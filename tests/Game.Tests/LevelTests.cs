@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>J5, J6 and J10 to J15, J19, J20, through the Level 1 and Level TUT scenes.</summary>
 public class LevelTests : GameTest
 {
-    public const string WalkToNPC = "down D\nwait 1.6\nup D\nframes 5\n";
+    public const string WalkToNPC = "mouse 960 540\ndown D\nwait 1.6\nup D\nframes 5\n";
 
     protected static GameplayManagerSO Manager => Assets.Manager;
     protected static float Parameter(string _name)
@@ -20,7 +20,7 @@ public class LevelTests : GameTest
     [Fact]
     public void J5_WalkingMovesThePlayerAndTheCameraFollowsAndBobs()
     {
-        Play("Level 1", "down D\nframes 10\nup D\nframes 1");
+        Play("Level 1", "mouse 960 540\ndown D\nframes 10\nup D\nframes 1");
         Transform player = Engine.Find("Player").transform;
         Assert.Equal(0.5f, player.position.x, 4);
         Transform rig = Engine.Find("Camera Rig").transform;
@@ -31,9 +31,13 @@ public class LevelTests : GameTest
         Assert.Equal(0.5f + 229 * 0.05f, player.position.x, 3);
         Assert.True(Count("FMOD play event:/Player/Footsteps") > 0);
 
+        // The camera leans toward a cursor outside the dead zone, and no more once movement locks.
+        Play(null, "up D\nup LeftShift\nwait 2\nmouse 1900 540\nwait 2");
+        Assert.InRange(rig.position.x - player.position.x, 0.9f, 1f);
         Manager.SetPlayerMovementState(false);
-        Play(null, "frames 10");
-        Assert.Equal(0.5f + 229 * 0.05f, player.position.x, 3);
+        Play(null, "frames 10\nmouse 20 540\nwait 2");
+        Assert.Equal(0.5f + 230 * 0.05f, player.position.x, 3);
+        Assert.InRange(rig.position.x - player.position.x, -0.01f, 0.01f);
     }
 
     [Fact]
