@@ -37,6 +37,14 @@ public abstract class GameTest : IDisposable
         Assert.Equal(0, InputScript.Play(new StringReader(_script)));
     }
 
+    protected static void LoadScene(string _scene) => UnityEngine.SceneManagement.SceneManager.LoadScene(_scene);
+
+    protected static float Parameter(string _name)
+    {
+        FMODUnity.RuntimeManager.StudioSystem.getParameterByName(_name, out float value);
+        return value;
+    }
+
     protected static T Find<T>(string _name)
     {
         GameObject obj = Engine.Find(_name);

@@ -6,12 +6,6 @@ using Xunit;
 /// <summary>J16 to J18, through the Level 5, Level 6 and End Credits scenes.</summary>
 public class LateLevelTests : GameTest
 {
-    private static float Parameter(string _name)
-    {
-        FMODUnity.RuntimeManager.StudioSystem.getParameterByName(_name, out float value);
-        return value;
-    }
-
     private static T Effect<T>(string _volume) where T : VolumeComponent
     {
         Find<Volume>(_volume).profile.TryGet(out T effect);
@@ -50,10 +44,12 @@ public class LateLevelTests : GameTest
         Camera parallax = Find<Camera>("Parallax Camera");
         Assert.InRange(main.orthographicSize, 6f, 9f);
         Assert.InRange(parallax.fieldOfView, 40f, 55f);
+        Assert.InRange(Effect<ColorAdjustments>("Level 6 Effects").postExposure.value, -2f, -0.5f);
 
         Play(null, "wait 5.1");
         Assert.Equal(10, main.orthographicSize);
         Assert.Equal(35, parallax.fieldOfView);
+        Assert.Equal(-2.5f, Effect<ColorAdjustments>("Level 6 Effects").postExposure.value);
         Play(null, "wait 10");
         Assert.Equal(-10, Effect<ColorAdjustments>("Level 6 Effects").postExposure.value);
         Assert.False(Find<PlayerManager>("Player").GetComponent<BoxCollider2D>().enabled);
@@ -71,7 +67,7 @@ public class LateLevelTests : GameTest
         Play(null, "wait 0.2");
         Assert.Equal("Main Menu", Engine.SceneName);
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("End Credits");
+        LoadScene("End Credits");
         Play(null, "wait 9.9");
         Assert.Equal("End Credits", Engine.SceneName);
         Play(null, "wait 0.2");

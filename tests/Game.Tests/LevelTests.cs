@@ -10,11 +10,6 @@ public class LevelTests : GameTest
     public const string WalkToNPC = "mouse 960 540\ndown D\nwait 1.6\nup D\nframes 5\n";
 
     protected static GameplayManagerSO Manager => Assets.Manager;
-    protected static float Parameter(string _name)
-    {
-        RuntimeManager.StudioSystem.getParameterByName(_name, out float value);
-        return value;
-    }
     private static bool Active(string _name) => Engine.Find(_name).activeInHierarchy;
 
     [Fact]
@@ -81,22 +76,42 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J10_TheTimerCountsDownTicksAndEndsRed()
+    public void J10_TheTimerCountsDownTicksFromTheWarningTimeAndEndsRed()
     {
-        Play("Level 1", "wait 0.9");
+        LoadScene("Level 1");
+        Find<Timer>("Timer").Set("warningTime", new Vector2(2, 29));
+        Play(null, "wait 0.9");
         Assert.Equal("02 : 29", Find<TextMeshProUGUI>("Clock").text);
+        Assert.Equal(0, Count("FMOD play event:/UI/Timer_Tick"));
 
-        Find<Timer>("Timer").Set("totalSeconds", 31f);
-        Play(null, "wait 1.02");
+        Play(null, "wait 0.2");
         Assert.Equal(1, Count("FMOD play event:/UI/Timer_Tick"));
         Assert.True(Find<Timer>("Timer").IsCallingTickEvent);
 
-        Play(null, "wait 30");
+        Find<Timer>("Timer").Set("totalSeconds", 1f);
+        Play(null, "wait 1.1");
         Timer timer = Find<Timer>("Timer");
         Assert.False(timer.enabled);
         Assert.True(Find<Image>("Timer Background").color == Color.red && Find<Image>("Arrow 2").color == Color.red);
         Assert.Equal(1, Count("FMOD play event:/UI/Timer_End"));
         Assert.Equal(1, Count("FMOD stop event:/UI/Timer_Tick"));
+    }
+
+    [Fact]
+    public void J6_ALevelWithoutAnExitTriggerStillRegistersItsButtons()
+    {
+        Engine.RegisterScene("No Exit", () =>
+        {
+            Button start = Build.Button("Convo Start", null);
+            Button exit = Build.Button("Convo Exit", null);
+            Build.Add<TriggerManager>("Trigger Manager").Set("gameplaySO", Manager).Set("convoStartButton", start)
+                .Set("convoExitButton", exit).Set("conversationTrigger", Build.Add<EventPlayerTrigger>("Conversation Trigger"));
+        });
+        Play("No Exit", "frames 1");
+        Assert.Same(Find<Button>("Convo Exit"), Manager.ConvoExitButton);
+        Assert.Same(Find<Button>("Convo Start"), Field(Manager, "convoStartButton"));
+        Assert.Equal(1, Count("Exit Trigger is null please set"));
+        Assert.Equal(0, Engine.ErrorCount);
     }
 
     [Fact]
@@ -171,7 +186,7 @@ public class LevelTests : GameTest
         Assert.Equal("Level TUT", Engine.SceneName);
         GameObject gamma = Engine.Find("GammaDDOL");
 
-        SceneManagerLoad("Level 1");
+        LoadScene("Level 1");
         Play(null, "wait 3.9");
         Assert.Equal(1, Parameter("Unity_Level"));
         Assert.False(Active("Pause Menu"));
@@ -186,13 +201,12 @@ public class LevelTests : GameTest
         Assert.Null(Field(Manager, "npcAnimator"));
         Assert.Null(Field(Manager, "convoStartButton"));
 
-        SceneManagerLoad("Main Menu");
+        LoadScene("Main Menu");
         Play(null, "frames 2");
         Assert.True(gamma != null);
         Assert.Same(gamma, Engine.Find("GammaDDOL"));
     }
 
-    private static void SceneManagerLoad(string _scene) => UnityEngine.SceneManagement.SceneManager.LoadScene(_scene);
 
     [Fact]
     public void J14_TheTutorialStartsLockedWithThePauseMenuShown()

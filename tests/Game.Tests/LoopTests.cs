@@ -55,13 +55,13 @@ public class LoopTests : GameTest
         GameObject kept = Engine.Find("DDOL");
         GameObject canvas = Engine.Find("Canvas");
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Sandbox");
+        LoadScene("Sandbox");
         Play(null, "frames 1");
         Assert.True(canvas == null);
         Assert.True(kept != null);
         Assert.Equal("DontDestroyOnLoad", kept.scene.name);
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("No Such Scene");
+        LoadScene("No Such Scene");
         Play(null, "frames 1");
         Assert.Equal("Sandbox", Engine.SceneName);
         Assert.Equal(1, Engine.ErrorCount);
@@ -85,7 +85,7 @@ public class LoopTests : GameTest
         Play(null, "frames 1");
         Assert.Equal("Sandbox", Engine.SceneName);
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Swap");
+        LoadScene("Swap");
         Play(null, "frames 1");
         swapper = Find<SceneSwapper>("Swapper");
         swapper.Level5DelayedCall(1);

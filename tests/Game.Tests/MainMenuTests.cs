@@ -85,12 +85,10 @@ public class MainMenuTests : GameTest
         Assert.Equal("Level TUT", Engine.SceneName);
         Assert.Equal(1, Count("trigger FadeToBlack"));
 
-        SceneManagerLoad("Main Menu");
+        LoadScene("Main Menu");
         Play(null, "wait 1.1\nclick End Credits\nwait 1.1");
         Assert.Equal("End Credits", Engine.SceneName);
     }
-
-    private static void SceneManagerLoad(string _scene) => UnityEngine.SceneManagement.SceneManager.LoadScene(_scene);
 
     [Fact]
     public void J4_ButtonsAndSlidersPlayTheirSounds()
