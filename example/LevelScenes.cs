@@ -95,15 +95,14 @@ public static partial class Scenes
 
         PauseMenu pause = Build.Add<PauseMenu>("Pause Menu", rig.cameraRig);
         Transform pausePanel = pause.transform;
+        Button continueButton = Build.Button("Continue", pausePanel, pause.CallUnpause);
+        Button quitButton = Build.Button("Quit To Menu", pausePanel, pause.GoToMainMenu);
+        continueButton.gameObject.SetActive(false);
+        quitButton.gameObject.SetActive(false);
         pause.Set("managerSO", manager).Set("isTut", _isTut)
             .Set("pauseButton", Build.Button("Pause", pausePanel, pause.CallPause))
-            .Set("continueButton", Build.Button("Continue", pausePanel, pause.CallUnpause))
-            .Set("quitButton", Build.Button("Quit To Menu", pausePanel, pause.GoToMainMenu))
-            .Set("darknessUI", Build.Image("Darkness", pausePanel));
-        foreach (string hidden in new[] { "Continue", "Quit To Menu", "Darkness" })
-        {
-            pausePanel.GetComponentsInChildren<Transform>().First(t => t.name == hidden).gameObject.SetActive(false);
-        }
+            .Set("continueButton", continueButton).Set("quitButton", quitButton)
+            .Set("darknessUI", Build.Image("Darkness", pausePanel, false));
 
         Build.Add<SceneSwapper>("Scene Swapper").Set("managerSO", manager).SceneName = _nextScene;
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering;
@@ -20,7 +21,7 @@ public static partial class Scenes
             .Set("title", Build.Text("Title", null, "Title"))
             .Set("hiddenButton", Build.Button("Hidden", null, menu.LoadHiddenScreen));
 
-        Transform panel = Page(menu, "Menu", "buttonBackround", "buttonText", "buttonSelectables",
+        Page(menu, "Menu", "buttonBackround", "buttonText", "buttonSelectables",
             Build.Button("Play", null, menu.GoToTutorial),
             Build.Button("Poem", null, menu.LoadPoemScreen),
             Build.Button("Controls", null, menu.LoadControlsScreen),
@@ -45,22 +46,16 @@ public static partial class Scenes
     /// A page hidden at start: panel, text, its selectables (not interactable until its fade ends)
     /// and, but on the menu page, a Back button to the menu.
     /// </summary>
-    private static Transform Page(MainMenuController _menu, string _page, string _images, string _texts, string _selectables, params Selectable[] _extra)
+    private static void Page(MainMenuController _menu, string _page, string _images, string _texts, string _selectables, params Selectable[] _extra)
     {
         Image panel = Build.Image(_page + " Panel", null, false);
         TextMeshProUGUI text = Build.Text(_page + " Text", panel.transform, _page, false);
-        Selectable[] selectables = _extra;
-        if (_page != "Menu")
-        {
-            selectables = new Selectable[] { Build.Button(_page + " Back", null, _menu.LoadMenuScreen) };
-            selectables = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(_extra, selectables));
-        }
+        Selectable[] selectables = _page == "Menu" ? _extra : _extra.Append(Build.Button(_page + " Back", null, _menu.LoadMenuScreen)).ToArray();
         foreach (Selectable selectable in selectables)
         {
             selectable.transform.SetParent(panel.transform, false);
             selectable.interactable = false;
         }
         _menu.Set(_images, new[] { panel }).Set(_texts, new[] { text }).Set(_selectables, selectables);
-        return panel.transform;
     }
 }

@@ -11,7 +11,7 @@ namespace FMOD.Studio
 {
     public struct System
     {
-        public RESULT setParameterByName(string name, float value, bool ignoreseekspeed = false)
+        public RESULT setParameterByName(string name, float value)
         {
             FMODUnity.RuntimeManager.parameters[name] = value;
             return RESULT.OK;
@@ -66,7 +66,7 @@ namespace FMODUnity
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class EventRefAttribute : Attribute { }
 
-    public enum EmitterGameEvent { None, ObjectStart, ObjectEnable }
+    public enum EmitterGameEvent { None, ObjectEnable }
 
     public class StudioEventEmitter : MonoBehaviour
     {
@@ -75,14 +75,6 @@ namespace FMODUnity
         [NonSerialized] private bool playing;
 
         private string Label => string.IsNullOrEmpty(Event) ? name : Event;
-
-        private void Start()
-        {
-            if (PlayEvent == EmitterGameEvent.ObjectStart)
-            {
-                Play();
-            }
-        }
 
         private void OnEnable()
         {

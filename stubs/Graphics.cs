@@ -129,15 +129,13 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        private float aspectValue = -1;
-
         public bool orthographic;
         public float orthographicSize = 5;
         public float fieldOfView = 60;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
 
-        public float aspect { get { return aspectValue > 0 ? aspectValue : Screen.width / (float)Screen.height; } set { aspectValue = value; } }
+        public float aspect => Screen.width / (float)Screen.height;
 
         public static Camera main => Engine.SceneObjects()
             .Where(o => o.activeInHierarchy && o.CompareTag("MainCamera"))

@@ -128,7 +128,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Space, A, D, LeftShift, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0, Mouse1, Mouse2 }
+    public enum KeyCode { Space, A, D, LeftShift, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0 }
 
     public static class Input
     {

@@ -25,7 +25,6 @@ namespace UnityEngine.Events
 
         internal override IEnumerable<Delegate> Listeners => calls;
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
 
         public void Invoke()
         {
@@ -43,7 +42,6 @@ namespace UnityEngine.Events
 
         internal override IEnumerable<Delegate> Listeners => calls;
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -63,10 +61,7 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 
-    public class PointerEventData
-    {
-        public Vector2 position;
-    }
+    public class PointerEventData { }
 
     public class UIBehaviour : MonoBehaviour { }
 
@@ -75,7 +70,7 @@ namespace UnityEngine.EventSystems
     {
         internal static void Send<T>(GameObject target, Action<T, PointerEventData> handler)
         {
-            var data = new PointerEventData { position = Input.mousePosition };
+            var data = new PointerEventData();
             foreach (T h in target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled))
             {
                 Engine.Guard(() => handler(h, data));
