@@ -92,6 +92,14 @@ public class PaintingTests : GameTest
         Manager.InConversation();
         Play(null, "down Mouse0\nframes 2");
         Assert.True(trail.startColor == Color.red);
+
+        Play(null, "up Mouse0\nframes 1");
+        Manager.ActivateWorkManager();
+        ParticleSystem work = Find<ParticleSystem>("Work Particles 1");
+        Play(null, "mouse 852 810\ndown Mouse0\nframes 2");
+        Assert.Equal(2f, work.emission.rateOverDistance);
+        Play(null, "up Mouse0\nframes 1");
+        Assert.Equal(0f, work.emission.rateOverDistance);
     }
 
     [Fact]
