@@ -157,7 +157,7 @@ namespace UnityEngine
 
         private static void Show(string name)
         {
-            GameObject go = Engine.SceneObjects().FirstOrDefault(o => o.name == name);
+            GameObject go = Engine.Find(name);
             if (go != null)
             {
                 Engine.Print($"{go.name}: active {go.activeInHierarchy}, position {go.transform.position}, layer {go.layer}");
