@@ -348,8 +348,8 @@ public class ConversationManager : Manager
         if (conversationMessages[curConvoMsg].sideOfConvo)
         {
             StartCoroutine(LoadPlayerChunk(playerMessageDelay));
-            // lastColourSet is 1 while a player message is pending and -1 while the NPC speaks;
-            // CheckPlayerPixelCount later sets it to 1 or 2.
+            // lastColourSet is 1 while a player message is pending; CheckPlayerPixelCount later
+            // sets it to 1 or 2, and the NPC's answer reads it.
             lastColourSet = 1;
             return;
             
@@ -360,7 +360,6 @@ public class ConversationManager : Manager
         {
             StartCoroutine(LoadNPCChunk(npcMessageDelay));
             managerSO.CallNPCHappy();
-            lastColourSet = -1;
             return;
         }
     }

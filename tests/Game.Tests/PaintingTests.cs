@@ -15,12 +15,14 @@ public class PaintingTests : GameTest
     private static ImageChunkSO Chunk(string _name) => (ImageChunkSO)Field(Find<ImageChunkHolder>(_name + " (ImageChunkSO)"), "imageSO");
     private static Texture2D Drawing(ImageChunkSO _chunk) => _chunk.DrawingImage.ImageTexture;
 
-    [Fact]
-    public void J7_APaintedBubbleSnapsMovesUpAndTheNPCAnswersInItsColour()
+    [Theory]
+    [InlineData("Primary")]
+    [InlineData("Secondary")]
+    public void J7_APaintedBubbleSnapsMovesUpAndTheNPCAnswersInItsColour(string _colour)
     {
-        Play("Level 1", "wait 4.2\n" + LevelTests.WalkToNPC + "click Convo Start\nwait 4\nclick Secondary Colour\n" + PaintBubble);
+        Play("Level 1", "wait 4.2\n" + LevelTests.WalkToNPC + "click Convo Start\nwait 4\nclick " + _colour + " Colour\n" + PaintBubble);
         ImageChunkSO bubble = (ImageChunkSO)Engine.Find("Level 1 Convo 1 Player (ImageChunkSO)").GetComponent<MessageChunkHolder>().Message.MessageChunk;
-        Assert.True(Drawing(bubble).GetPixel(8, 15) == Color.red);
+        Assert.True(Drawing(bubble).GetPixel(8, 15) == (_colour == "Primary" ? Color.green : Color.red));
         Assert.Equal(1, Count("FMOD play event:/Convo/Message_Burst"));
         Assert.True(Engine.Find("Conversation 1 Finish Particles").activeSelf);
 
@@ -28,7 +30,8 @@ public class PaintingTests : GameTest
         Transform moved = Engine.Find("Level 1 Convo 1 Player (ImageChunkSO)").transform;
         Assert.Equal(new Vector3(2, 4.5f, 0), moved.localPosition);
         NPCChunkSO answer = (NPCChunkSO)Engine.Find("Level 1 Convo 1 NPC 2 (NPCChunkSO)").GetComponent<MessageChunkHolder>().Message.GetCurrentActiveChunk();
-        Assert.Same(answer.SecondaryImage.ImageSprite, Find<SpriteRenderer>("Level 1 Convo 1 NPC 2 (NPCChunkSO)").sprite);
+        ImageHolders answerImage = _colour == "Primary" ? answer.PrimaryImage : answer.SecondaryImage;
+        Assert.Same(answerImage.ImageSprite, Find<SpriteRenderer>("Level 1 Convo 1 NPC 2 (NPCChunkSO)").sprite);
         Assert.Equal(1, Count("Animator NPC: trigger GoToConvoEnd"));
         Assert.True(Engine.Find("Work").activeSelf);
     }
