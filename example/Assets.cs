@@ -29,6 +29,8 @@ public static class Assets
         Controller("Work Chunk", "FlashUI", 0.3f);
         Controller("Work Hint", "HighlightTxt", 1, (1f, "CallAnimationOver"));
         Controller("Credits", "", 10, (2f, "CallSkipButtonActive"), (10f, "CallSceneSwap"));
+        Controller("NPC", "GoToHappy", 0.5f, (0.1f, "CallHappy")).AddClip("GoToConvoEnd", 0.5f, (0.1f, "CallNuetral"))
+            .AddClip("GoToSad", 0.5f, (0.1f, "CallSad")).AddClip("IsLevel4", 0.5f, (0.1f, "CallLvl4Cry"));
     }
 
     /// <summary>An asset made on first use and kept for the rest of the run.</summary>

@@ -5,17 +5,17 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    private static Volume EffectsVolume(string _name, System.Action<VolumeProfile> _effects)
+    /// <summary>
+    /// A volume with a profile of its own, made afresh on each build, as each volume in Unity works
+    /// on its own copy.
+    /// </summary>
+    private static Volume EffectsVolume(string _name, float _weight, System.Action<VolumeProfile> _effects)
     {
-        VolumeProfile profile = Assets.Once(_name + " Profile", n =>
-        {
-            VolumeProfile made = Engine.Asset(ScriptableObject.CreateInstance<VolumeProfile>(), n);
-            _effects(made);
-            return made;
-        });
+        VolumeProfile profile = Engine.Asset(ScriptableObject.CreateInstance<VolumeProfile>(), _name + " Profile");
+        _effects(profile);
         Volume volume = Build.Add<Volume>(_name);
         volume.profile = profile;
-        volume.weight = 0;
+        volume.weight = _weight;
         return volume;
     }
 
@@ -34,7 +34,7 @@ public static partial class Scenes
         rig.drawables.Set("workManager", work);
         addon.Set("managerSO", manager).Set("chunkSO", Assets.Once<ImageChunkSO>("Level 5 Work 1", null));
 
-        Volume volume = EffectsVolume("Level 5 Effects", profile =>
+        Volume volume = EffectsVolume("Level 5 Effects", 0, profile =>
         {
             profile.Add<LensDistortion>();
             profile.Add<DepthOfField>();
@@ -51,7 +51,7 @@ public static partial class Scenes
         GameplayManagerSO manager = Assets.Manager;
         LevelRig("End Credits", 6, false, 0);
         Build.Add<CursorReset>("Cursor Reset").Set("managerSO", manager);
-        Volume volume = EffectsVolume("Level 6 Effects", profile => profile.Add<ColorAdjustments>());
+        Volume volume = EffectsVolume("Level 6 Effects", 1, profile => Engine.Asset(profile.Add<ColorAdjustments>(), "Level 6 Color Adjustments"));
         Level6CinematicController cinematic = volume.gameObject.AddComponent<Level6CinematicController>();
         cinematic.Set("vfsVolume", volume).Set("managerSO", manager);
         Trigger("Ending Trigger", 5, 2, cinematic.CallSceneFade, null);

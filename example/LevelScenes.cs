@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using FMODUnity;
@@ -12,6 +13,7 @@ public static partial class Scenes
     {
         public Transform cameraRig;
         public AnimatedCursor cursor;
+        public Timer timer;
         public DrawableManager drawables;
         public TriggerManager triggers;
     }
@@ -81,7 +83,7 @@ public static partial class Scenes
         Animator fadeAnim = Animated(fading.gameObject, Assets.Controller("Fading Screen"));
         fading.Set("managerSO", manager).Set("anim", fadeAnim);
 
-        Timer timer = Build.Add<Timer>("Timer", rig.cameraRig, -7, 4);
+        Timer timer = rig.timer = Build.Add<Timer>("Timer", rig.cameraRig, -7, 4);
         Transform timerPanel = timer.transform;
         Image arrow = Build.Image("Arrow 1", timerPanel);
         timer.Set("managerSO", manager).Set("arrow1", arrow).Set("arrow2", Build.Image("Arrow 2", timerPanel))
@@ -157,20 +159,36 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Level 1, and the tutorial with its own manager: the NPC, its conversation trigger and
-    /// buttons, two conversations, the work, the exit trigger, the work hint and the clickables.
+    /// A call made a frame later, so that the animator does not take another trigger of the same
+    /// frame instead.
     /// </summary>
-    private static void BuildLevelOne(string _level, string _nextScene, bool _isTut)
+    private static UnityAction NextFrame(MonoBehaviour _runner, UnityAction _call)
+    {
+        IEnumerator Later()
+        {
+            yield return null;
+            _call();
+        }
+        return () => _runner.StartCoroutine(Later());
+    }
+
+    /// <summary>
+    /// Level 1, Level 4 and the tutorial with its own manager: the NPC, its conversation trigger and
+    /// buttons, two conversations, the work, the exit trigger, the work hint and the clickables.
+    /// In Level 4 the NPC turns sad after the first conversation and cries at the end of the level.
+    /// </summary>
+    private static void BuildLevelOne(string _level, string _nextScene, int _levelNum, bool _isTut)
     {
         GameplayManagerSO manager = Assets.Manager;
-        Rig rig = LevelRig(_nextScene, _isTut ? -1 : 1, _isTut, _isTut ? 1 : 0);
+        Rig rig = LevelRig(_nextScene, _levelNum, _isTut, _isTut ? 1 : 0);
+        rig.timer.Set("warningTime", new Vector2(0, 45));
 
         NPCController npc = Build.Add<NPCController>("NPC", null, 6, 0);
         Transform npcParts = npc.transform;
         StudioEventEmitter cry = Sound("NPC Cry", npcParts, "event:/NPC/Cry");
         cry.PlayEvent = EmitterGameEvent.ObjectEnable;
         cry.enabled = false;
-        npc.Set("managerSO", manager).Set("npcAnim", npc.gameObject.AddComponent<Animator>())
+        npc.Set("managerSO", manager).Set("npcAnim", Animated(npc.gameObject, Assets.Controller("NPC")))
             .Set("happyEvent", Sound("NPC Happy", npcParts, "event:/NPC/Happy"))
             .Set("nuetralEvent", Sound("NPC Neutral", npcParts, "event:/NPC/Neutral"))
             .Set("sadEvent", Sound("NPC Sad", npcParts, "event:/NPC/Sad"))
@@ -194,6 +212,11 @@ public static partial class Scenes
         ConversationManager convo2 = Conversation("Conversation 2", rig.cameraRig, messagePrefab, _level + " Convo 2", manager.OutOfConversation, manager.ActivateSceneExitTrigger);
         ImageManager work = Work(rig.cameraRig, _level + " Work", 2, manager.FinishedWork, manager.OutOfConversation);
         rig.drawables.Set("workManager", work).Set("convo1", convo1).Set("convo2", convo2);
+        if (_levelNum == 4)
+        {
+            convo1.convoFinish.AddListener(NextFrame(npc, manager.CallNPCSad));
+            leave.playerEnter.AddListener(manager.CallNPCSLvl4);
+        }
 
         if (_isTut)
         {

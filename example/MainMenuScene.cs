@@ -15,6 +15,7 @@ public static partial class Scenes
         GameObject gamma = Build.Object("GammaDDOL");
         gamma.AddComponent<Volume>().profile = Assets.GammaProfile;
         gamma.AddComponent<GammaDDOL>();
+        Build.Add<DDOL>("DDOL");
 
         MainMenuController menu = Build.Add<MainMenuController>("Main Menu");
         menu.Set("screenFadeAnim", Build.Add<Animator>("Screen Fade"))

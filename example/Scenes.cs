@@ -9,8 +9,9 @@ public static partial class Scenes
     {
         Engine.RegisterScene("Sandbox", BuildSandbox);
         Engine.RegisterScene("Main Menu", BuildMainMenu);
-        Engine.RegisterScene("Level TUT", () => BuildLevelOne("Level TUT", "Level 1", true));
-        Engine.RegisterScene("Level 1", () => BuildLevelOne("Level 1", "Level 5", false));
+        Engine.RegisterScene("Level TUT", () => BuildLevelOne("Level TUT", "Level 1", -1, true));
+        Engine.RegisterScene("Level 1", () => BuildLevelOne("Level 1", "Level 4", 1, false));
+        Engine.RegisterScene("Level 4", () => BuildLevelOne("Level 4", "Level 5", 4, false));
         Engine.RegisterScene("Level 5", BuildLevelFive);
         Engine.RegisterScene("Level 6", BuildLevelSix);
         Engine.RegisterScene("End Credits", BuildEndCredits);

@@ -1,10 +1,11 @@
+using System.Linq;
 using FMODUnity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J5, J6 and J10 to J15, J19, J20, through the Level 1 and Level TUT scenes.</summary>
+/// <summary>J5, J6 and J10 to J15, J19, J20, through the Level 1, Level 4 and Level TUT scenes.</summary>
 public class LevelTests : GameTest
 {
     public const string WalkToNPC = "mouse 960 540\ndown D\nwait 1.6\nup D\nframes 5\n";
@@ -182,7 +183,9 @@ public class LevelTests : GameTest
     [Fact]
     public void J13_FadeInShowsThePauseMenuAndNextLoadsTheNextScene()
     {
-        Play("Main Menu", "wait 1.1\nclick Play\nwait 1.1");
+        Play("Main Menu", "frames 1");
+        GameObject ddol = Engine.Find("DDOL");
+        Play(null, "wait 1.1\nclick Play\nwait 1.1");
         Assert.Equal("Level TUT", Engine.SceneName);
         GameObject gamma = Engine.Find("GammaDDOL");
 
@@ -197,13 +200,13 @@ public class LevelTests : GameTest
         Play(null, "click Next\nwait 0.9");
         Assert.Equal("Level 1", Engine.SceneName);
         Play(null, "wait 0.2");
-        Assert.Equal("Level 5", Engine.SceneName);
-        Assert.Null(Field(Manager, "npcAnimator"));
-        Assert.Null(Field(Manager, "convoStartButton"));
+        Assert.Equal("Level 4", Engine.SceneName);
 
         LoadScene("Main Menu");
         Play(null, "frames 2");
-        Assert.True(gamma != null);
+        Assert.Null(Field(Manager, "npcAnimator"));
+        Assert.Null(Field(Manager, "convoStartButton"));
+        Assert.True(gamma != null && ddol != null);
         Assert.Same(gamma, Engine.Find("GammaDDOL"));
     }
 
@@ -242,27 +245,22 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J19_TheNPCGetsItsTriggersAndSounds()
+    public void J19_InLevelFourTheNPCTurnsSadAfterTheFirstConversationAndCriesAtTheEnd()
     {
-        Play("Level 1", "frames 1");
-        Manager.CallNPCHappy();
-        Manager.CallNPCSad();
-        Manager.CallNPCConvoEnd();
-        Engine.Find("Conversation 1").SetActive(true);
-        Manager.CallNPCSLvl4();
-        foreach (string trigger in new[] { "GoToHappy", "GoToSad", "GoToConvoEnd", "IsLevel4" })
-        {
-            Assert.Equal(1, Count("Animator NPC: trigger " + trigger));
-        }
+        string level = System.IO.File.ReadAllText("level1.txt").Replace("Level 1 Work", "Level 4 Work");
+        Play("Level 4", level.Substring(0, level.IndexOf("click Next")));
+        string[] happy = { "Animator NPC: trigger GoToHappy", "FMOD play event:/NPC/Happy" };
+        Assert.Equal(happy.Concat(happy).Concat(new[] { "Animator NPC: trigger GoToConvoEnd", "Animator NPC: trigger GoToSad", "FMOD play event:/NPC/Sad" })
+            .Concat(happy).Concat(happy).Concat(new[] { "Animator NPC: trigger GoToConvoEnd", "FMOD play event:/NPC/Neutral",
+                "Animator NPC: trigger IsLevel4", "FMOD play event:/NPC/Cry" }),
+            Engine.Output.FindAll(l => l.Contains("Animator NPC:") || l.Contains("/NPC/")));
         Assert.Equal(15, Engine.Find("NPC").layer);
         Assert.Equal(15, Engine.Find("NPC Sad").layer);
         Assert.False(Active("Conversation 1"));
+        Assert.True(Find<StudioEventEmitter>("NPC Cry").enabled);
 
-        NPCController npc = Find<NPCController>("NPC");
-        npc.CallSad();
-        npc.CallLvl4Cry();
-        Assert.Equal(1, Count("FMOD play event:/NPC/Sad"));
-        Assert.Equal(1, Count("FMOD play event:/NPC/Cry"));
+        Play(null, "click Next\nwait 1.1");
+        Assert.Equal("Level 5", Engine.SceneName);
     }
 
     [Fact]

@@ -40,7 +40,7 @@ public class PaintingTests : GameTest
     public void TheExampleScriptPlaysLevelOneThrough()
     {
         Play("Level 1", System.IO.File.ReadAllText("level1.txt"));
-        Assert.Equal("Level 5", Engine.SceneName);
+        Assert.Equal("Level 4", Engine.SceneName);
         Assert.Equal(1, Count("FMOD play event:/UI/Work_Success"));
         Assert.Equal(0, Engine.ErrorCount);
     }
