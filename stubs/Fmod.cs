@@ -72,7 +72,6 @@ namespace FMODUnity
     {
         [EventRef] public string Event = "";
         public EmitterGameEvent PlayEvent = EmitterGameEvent.None;
-        [NonSerialized] private bool playing;
 
         private string Label => string.IsNullOrEmpty(Event) ? name : Event;
 
@@ -84,18 +83,8 @@ namespace FMODUnity
             }
         }
 
-        public void Play()
-        {
-            playing = true;
-            Debug.Log($"FMOD play {Label}");
-        }
+        public void Play() => Debug.Log($"FMOD play {Label}");
 
-        public void Stop()
-        {
-            playing = false;
-            Debug.Log($"FMOD stop {Label}");
-        }
-
-        public bool IsPlaying() => playing;
+        public void Stop() => Debug.Log($"FMOD stop {Label}");
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Texture2D : Object
     {
         private readonly Color32[] pixels;
-        internal int applyCount;
 
         public int width { get; }
         public int height { get; }
@@ -35,8 +34,8 @@ namespace UnityEngine
             Array.Copy(colors, pixels, pixels.Length);
         }
 
-        // Nothing to upload without a GPU: the count shows that the game applied its changes.
-        public void Apply() => applyCount++;
+        // Nothing to upload without a GPU.
+        public void Apply() { }
     }
 
     public class Sprite : Object
@@ -171,13 +170,8 @@ namespace UnityEngine
     public static class Cursor
     {
         public static Texture2D texture { get; private set; }
-        public static Vector2 hotspot { get; private set; }
 
-        public static void SetCursor(Texture2D cursorTexture, Vector2 hotspot, CursorMode cursorMode)
-        {
-            texture = cursorTexture;
-            Cursor.hotspot = hotspot;
-        }
+        public static void SetCursor(Texture2D cursorTexture, Vector2 hotspot, CursorMode cursorMode) => texture = cursorTexture;
     }
 
     public static class Gizmos
@@ -216,7 +210,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private RuntimeAnimatorController controller;
-        [NonSerialized] private Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [NonSerialized] private RuntimeAnimatorController.AnimationClip playing;
         [NonSerialized] private float clipTime;
         [NonSerialized] private int nextEvent;
@@ -240,8 +233,8 @@ namespace UnityEngine
             Play(trigger);
         }
 
-        public void SetBool(string parameter, bool value) => (bools ??= new Dictionary<string, bool>())[parameter] = value;
-        public bool GetBool(string parameter) => bools != null && bools.TryGetValue(parameter, out bool value) && value;
+        // The placeholder clips play on triggers alone: no bool parameter drives one.
+        public void SetBool(string parameter, bool value) { }
 
         private void OnEnable() => Play("");
 

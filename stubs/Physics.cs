@@ -16,15 +16,13 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public Vector2 offset = Vector2.zero;
 
         public override Bounds bounds
         {
             get
             {
                 Vector3 scale = transform.lossyScale;
-                Vector3 center = transform.position + new Vector3(offset.x * scale.x, offset.y * scale.y, 0);
-                return new Bounds(center, new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0));
+                return new Bounds(transform.position, new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0));
             }
         }
 

@@ -27,7 +27,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save() => File.WriteAllText(pathValue, JsonSerializer.Serialize(Values));
+        private static void Save() => File.WriteAllText(pathValue, JsonSerializer.Serialize(Values));
     }
 
     public static class JsonUtility

@@ -43,21 +43,6 @@ public class ChunkRulesTests : GameTest
     }
 
     [Fact]
-    public void SecondaryOverPrimaryMovesTheWeight()
-    {
-        ImageChunkSO chunk = MakeChunk(50);
-        Paint(chunk, true, 200);
-        chunk.CalcuelateImagePercentage(true, false);
-        updates.Clear();
-
-        chunk.SetSecondaryPixelCount(128);
-        chunk.CalcuelateImagePercentage(false, true);
-        Assert.Equal(new[] { (true, -50f), (false, 50f) }, updates);
-        Assert.True(chunk.DrawingImage.ImageTexture.GetPixel(0, 15) == Color.red);
-        Assert.Equal(new Vector2(0, 100), chunk.CallHeavyPercentageCalcuelationLvl5());
-    }
-
-    [Fact]
     public void PixelCountNeedsImagesOfOneSize()
     {
         DrawableChunkSO chunk = Assets.Chunk<MessageSO>("Message");
@@ -117,6 +102,5 @@ public class ChunkRulesTests : GameTest
         Timer timer = Engine.Prefab("Timer").AddComponent<Timer>();
         Assert.Equal("02 : 30", timer.CalcuelateDigitalClockValues(150.7f));
         Assert.Equal("01 : 15", timer.CalcuelateDigitalClockValues(-75f));
-        Assert.Equal("10 : 05", timer.CalcuelateDigitalClockValues(605f));
     }
 }

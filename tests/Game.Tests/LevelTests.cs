@@ -210,6 +210,33 @@ public class LevelTests : GameTest
         Assert.Same(gamma, Engine.Find("GammaDDOL"));
     }
 
+    [Fact]
+    public void J13_Level5DelayedCallWaitsInScaledTimeAndStopsWithItsObject()
+    {
+        Engine.RegisterScene("Swap", () => Build.Add<SceneSwapper>("Swapper").SceneName = "Sandbox");
+        Play("Swap", "frames 1");
+        SceneSwapper swapper = Find<SceneSwapper>("Swapper");
+
+        Time.timeScale = 0;
+        swapper.Level5DelayedCall(1);
+        Play(null, "wait 2");
+        Assert.Equal("Swap", Engine.SceneName);
+
+        Time.timeScale = 1;
+        Play(null, "wait 0.98");
+        Assert.Equal("Swap", Engine.SceneName);
+        Play(null, "frames 1");
+        Assert.Equal("Sandbox", Engine.SceneName);
+
+        LoadScene("Swap");
+        Play(null, "frames 1");
+        swapper = Find<SceneSwapper>("Swapper");
+        swapper.Level5DelayedCall(1);
+        swapper.gameObject.SetActive(false);
+        swapper.gameObject.SetActive(true);
+        Play(null, "wait 2");
+        Assert.Equal("Swap", Engine.SceneName);
+    }
 
     [Fact]
     public void J14_TheTutorialStartsLockedWithThePauseMenuShown()

@@ -82,11 +82,11 @@ public class PaintingTests : GameTest
         Assert.Equal(2, Count("Animator Size Alert: trigger GoDown"));
         Assert.Equal(2, Count("FMOD play event:/UI/Cursor_Increase"));
         Assert.True(Engine.Find("Positive Particles").activeSelf);
-        Assert.Same(Find<SpriteRenderer>("Size Alert").sprite.name, "Size Up Image");
+        Assert.Equal("Size Up Image", Find<SpriteRenderer>("Size Alert").sprite.name);
 
         Play(null, "click Size Down\nwait 3");
         Assert.Equal(1f, trail.startWidth);
-        Assert.Equal(1, Count("Animator Size Alert: trigger GoUp") - 2);
+        Assert.Equal(3, Count("Animator Size Alert: trigger GoUp"));
         Assert.Equal(1, Count("FMOD play event:/UI/Cursor_Decrease"));
 
         Play(null, "click Secondary Colour");
