@@ -25,7 +25,11 @@ public class Brush : MonoBehaviour
         RaycastHit2D hit = Physics2D.Raycast(mousePos2D, Vector2.zero);
 
         if (hit.collider == null)
+        {
+            // Releasing the button off every collider still ends the line.
+            if (!Input.GetKey(KeyCode.Mouse0)) currentLineRender = null;
             return;
+        }
 
         Debug.Log(hit.transform.name);
 
@@ -37,10 +41,9 @@ public class Brush : MonoBehaviour
         if (Input.GetKey(KeyCode.Mouse0))
         {
             // Points are only added when the mouse has moved, so holding still adds no duplicates.
-            if(hit.collider != null && mousePos2D != lastPos)
+            // If the press began off a collider, no line exists yet and nothing is drawn.
+            if(hit.collider != null && currentLineRender != null && mousePos2D != lastPos)
             {
-                // If the press began off a collider, no line exists yet and currentLineRender is
-                // still null here.
                 AddBrushPoint(mousePos2D);
                 lastPos = mousePos2D;
             }

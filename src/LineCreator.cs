@@ -17,7 +17,11 @@ public class LineCreator : MonoBehaviour
         RaycastHit2D hit = Physics2D.Raycast(mousePos, Vector2.zero);
 
         if (hit.collider == null)
+        {
+            // Releasing the button off every collider still ends the line.
+            if (!Input.GetMouseButton(0)) activeLine = null;
             return;
+        }
 
         Debug.Log(hit.transform.name);
         Debug.Log(Input.mousePosition);

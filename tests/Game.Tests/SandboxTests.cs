@@ -27,6 +27,14 @@ public class SandboxTests : GameTest
         // Over the Player area the line ends; coming back while held does not resume it.
         Play("Sandbox", "mouse 480 540\ndown Mouse0\nframes 1\nmouse 700 540\nframes 1\nmouse 1500 540\nframes 1\nmouse 600 540\nframes 1\nup Mouse0\nframes 1");
         Assert.Equal(2, Find<EdgeCollider2D>("Line(Clone)").points.Length);
+
+        // Released off every collider, both lines end: a drag onto the canvas from outside adds to
+        // neither, and Brush has no line to add to.
+        Play("Sandbox", "frames 1\nmouse 480 540\ndown Mouse0\nframes 1\nmouse 500 600\nframes 1\nmouse 960 540\nframes 1\nup Mouse0\nframes 1\n"
+            + "down Mouse0\nframes 1\nmouse 600 700\nframes 1\nup Mouse0\nframes 1");
+        Assert.Equal(2, Find<EdgeCollider2D>("Line(Clone)").points.Length);
+        Assert.Equal(4, Find<LineRenderer>("Brush Line(Clone)").positionCount);
+        Assert.Equal(0, Engine.ErrorCount);
     }
 
     [Fact]
