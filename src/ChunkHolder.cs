@@ -76,8 +76,8 @@ public abstract class ChunkHolder : MonoBehaviour
         //Stepcountertesting is Unfortunatelly a set of magic number in all honesty. which we would never usually do apart from this situation,
         //Stepcounter testing is fine tuned just so that its not too laggy but also to make sure that sound plays,
         //Currently we play a sound per render per step, we need to make sure that theres isnt an excessive amount set
-        //However the brush needs to leave no gap
-        for (float lerp = 0; lerp <= stepCounterTesting; lerp += lerpSteps)
+        //However the brush needs to leave no gap, so the whole segment is painted and stepCounterTesting no longer cuts it short
+        for (float lerp = 0; lerp <= 1; lerp += lerpSteps)
         {
             currentDrawingPos = Vector2.Lerp(_startPoint, _endPoint, lerp);
             MarkPixelsToColour(currentDrawingPos, _width, _colorOfPen);

@@ -27,6 +27,7 @@ public class ImageManager : Manager
     
 
     private List<Slider> slidersActive = new List<Slider>();
+    private bool workFinished = false;
 
     public UnityEvent drawingEventFinish = null;
 
@@ -355,9 +356,13 @@ public class ImageManager : Manager
 
     private void CheckSliderBrushWeighting()
     {
+        // Finishes once; lerps that end during the delayed disable change nothing
+        if (workFinished) return;
+
         // Check if done
         if (primarySlider.value >= brushWeighting.x && secondarySlider.value >= brushWeighting.y)
         {
+            workFinished = true;
             // Call Finish
             drawingEventFinish.Invoke();
 
@@ -375,6 +380,7 @@ public class ImageManager : Manager
         if (secondBrushWeighting.x != 0 && secondBrushWeighting.y != 0
             && primarySlider.value >= secondBrushWeighting.x && secondarySlider.value >= secondBrushWeighting.y)
         {
+            workFinished = true;
             // Call finish
             drawingEventFinish.Invoke();
 

@@ -62,6 +62,16 @@ public class PaintingTests : GameTest
 
         Play(null, "wait 1");
         Assert.False(Engine.Find("Work").activeSelf);
+
+        // Painting on during the one-second delay takes the weight away and back; the work still
+        // finishes once.
+        Play("Level 1", "frames 1");
+        Manager.ActivateWorkManager();
+        int finishes = 0;
+        Find<ImageManager>("Work").drawingEventFinish.AddListener(() => finishes++);
+        Play(null, "wait 0.2\n" + PaintLeftChunk + "click Secondary Colour\n" + PaintRightChunk + "click Primary Colour\n"
+            + "drag 1005 790 1130 790 0.06\ndrag 1005 830 1130 830 0.06\nclick Secondary Colour\ndrag 1005 830 1130 830 0.06\nwait 1");
+        Assert.Equal(1, finishes);
     }
 
     [Fact]
@@ -135,6 +145,12 @@ public class PaintingTests : GameTest
         {
             Assert.True(Drawing(chunk).GetPixel(x, 8) == Color.green, "gap at " + x);
         }
+
+        // A fast stroke, from well left of the other chunk to well right of it, paints it too.
+        ImageChunkHolder holder = Find<ImageChunkHolder>("Level 1 Work 2 (ImageChunkSO)");
+        holder.PenBrush((Vector2)holder.transform.position - new Vector2(3, 0), 10, true);
+        holder.PenBrush((Vector2)holder.transform.position + new Vector2(3, 0), 10, true);
+        Assert.True(Drawing(Chunk("Level 1 Work 2")).GetPixel(8, 8) == Color.green);
     }
 
     [Fact]
