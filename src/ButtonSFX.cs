@@ -16,12 +16,12 @@ public class ButtonSFX : MonoBehaviour, IPointerEnterHandler, IPointerClickHandl
 
     void Awake()
     {
-        // normal behavior - will remove extra components to prevent issues later
+        // normal behavior - will remove extra components to prevent issues later, keeping the click and hover ones
         if (transform.GetComponents<StudioEventEmitter>().Length > 2)
         {
             foreach (StudioEventEmitter _emitter in transform.GetComponents<StudioEventEmitter>())
             {
-                StartCoroutine(DestroyComponent(_emitter));
+                if (_emitter != clickSFXEvent && _emitter != hoverSFXEvent) StartCoroutine(DestroyComponent(_emitter));
             }
         }
         clickSFXEvent.Event = clickEventName;

@@ -102,5 +102,11 @@ public class MainMenuTests : GameTest
         Assert.Equal(new[] { "> slide SFX 0.2", "FMOD play event:/Main Menu/SFX_Menu_Slider_Hold", "FMOD bus bus:/Master/SFX: volume 0.20",
             "FMOD play event:/Main Menu/SFX_Menu_Slider_Release", "FMOD stop event:/Main Menu/SFX_Menu_Slider_Hold" },
             Engine.Output.GetRange(Engine.Output.Count - 5, 5));
+
+        // A third emitter on a button goes at start; the button's own two stay and play.
+        Engine.RegisterScene("Three Emitters", () => Build.Button("Extra", null).gameObject.AddComponent<FMODUnity.StudioEventEmitter>());
+        Play("Three Emitters", "frames 2\nhover Extra");
+        Assert.Equal(2, Find<Button>("Extra").GetComponents<FMODUnity.StudioEventEmitter>().Length);
+        Assert.Equal(2, Count("FMOD play event:/Main Menu/SFX_Menu_Highlight"));
     }
 }
