@@ -235,7 +235,7 @@ public class ConversationManager : Manager
 
         for (int i = 0; i < chunksHolders.Count; ++i)
         {
-            if (chunksHolders[i] != null)
+            if (chunksHolders[i] != null && conversationMessages[i] != null)
             {
                 // Holders start hidden and are switched on one at a time as the conversation
                 // reaches them.

@@ -95,7 +95,10 @@ public class ImageChunkHolder : ChunkHolder
             ClearChunk();
             return;
         }
+        // An enabled holder moves its subscription from the old asset to the new one.
+        if (isActiveAndEnabled) imageSO.percentageUpdate -= CallAnimationCheck;
         imageSO = _image;
+        if (isActiveAndEnabled) imageSO.percentageUpdate += CallAnimationCheck;
         transform.name = _image.ToString();
         imageManager = transform.parent.GetComponent<ImageManager>();
         _image.IntializeChunkColorArrays();

@@ -11,7 +11,7 @@ public class MessageChunkHolder : ChunkHolder
     [SerializeField] Animator animController;
     [SerializeField] Animator backroundAnimController;
     [Header("Asset Refs")]
-    [SerializeReference] RuntimeAnimatorController playerMessageController;
+    [SerializeField] RuntimeAnimatorController playerMessageController;
     public Message Message { get { return message; } }
     public Collider2D Col { get { return col; } }
 

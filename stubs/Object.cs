@@ -96,7 +96,8 @@ namespace UnityEngine
         internal bool enabledValue = true;
 
         public bool enabled { get { return enabledValue; } set { Engine.SetEnabled(this, value); } }
-        public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
+        // As in Unity, true only once OnEnable has run, until OnDisable.
+        public bool isActiveAndEnabled => onEnableSent && enabledValue && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -96,6 +96,13 @@ public class EditorToolsTests : GameTest
 
         work.ChunkPrefabCheck();
         Assert.Equal(1, Count("Work Has Been Unpacked from its prefab."));
+
+        // Loaded into an open work, a holder answers its new chunk: painting that chunk full flashes it.
+        Assets.Manager.ActivateWorkManager();
+        chunks[0] = Assets.Chunk<ImageChunkSO>("New Chunk");
+        work.LoadChunksImages();
+        holders[0].PenBrush(holders[0].transform.position, 20, true);
+        Assert.Equal(1, Count("trigger FlashUI"));
     }
 
     [Fact]
