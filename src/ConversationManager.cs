@@ -145,7 +145,7 @@ public class ConversationManager : Manager
                     managerSO.SetConvoBrushParticlesActive(true);
                     holder.SetPlayerDrawingAnimation(true);
                     // Using holder, set colour on image chunk at mouse pos
-                    holder.PenBrush(mousePos, managerSO.BrushSize, ((PlayerBrushColours)managerSO.BrushColour));  // converting 
+                    holder.PenBrush(mousePos, managerSO.BrushSize, managerSO.BrushColour);
 
                     // if last drawn image is not holder, 
                     if (lastsHitChunk != holder)

@@ -96,7 +96,7 @@ public class ImageManager : Manager
                     // Call Animation & Pen particles
                     managerSO.SetWorkBrushParticlesActive(true);
                     // Using holder, set colour on image chunk at mouse pos
-                    holder.PenBrush(mousePos, Mathf.RoundToInt(managerSO.BrushSize / imageSizeMultiple), ((PlayerBrushColours)managerSO.BrushColour));  // converting 
+                    holder.PenBrush(mousePos, Mathf.RoundToInt(managerSO.BrushSize / imageSizeMultiple), managerSO.BrushColour);
                 }
             }
             // if not over any object
