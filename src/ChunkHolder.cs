@@ -130,7 +130,7 @@ public abstract class ChunkHolder : MonoBehaviour
                     GetChunkSO().AddPixelToPrimary();
                     // Removes a pixel from the secondary count only if it really held the
                     // secondary colour, so the two counts stay consistent.
-                    if ((Color)currentColors[length] == GetChunkSO().SecondaryImage.ColorArray[length]) GetChunkSO().SubtractPixelToSecondary();
+                    if (currentColors[length] == GetChunkSO().SecondaryImage.ColorArray[length]) GetChunkSO().SubtractPixelToSecondary();
                     currentColors[length] = new Color(GetChunkSO().PrimaryImage.ColorArray[length].r, GetChunkSO().PrimaryImage.ColorArray[length].g, GetChunkSO().PrimaryImage.ColorArray[length].b, GetChunkSO().PrimaryImage.ColorArray[length].a);
                 }
 
@@ -147,7 +147,7 @@ public abstract class ChunkHolder : MonoBehaviour
                 if (types != GetChunkSO().SecondaryImage.ColorArray[length])
                 {
                     GetChunkSO().AddPixelToSecondary();
-                    if ((Color)currentColors[length] == GetChunkSO().PrimaryImage.ColorArray[length]) GetChunkSO().SubtractPixelToPrimary();
+                    if (currentColors[length] == GetChunkSO().PrimaryImage.ColorArray[length]) GetChunkSO().SubtractPixelToPrimary();
                     currentColors[length] = new Color(GetChunkSO().SecondaryImage.ColorArray[length].r, GetChunkSO().SecondaryImage.ColorArray[length].g, GetChunkSO().SecondaryImage.ColorArray[length].b, GetChunkSO().SecondaryImage.ColorArray[length].a);
                 }
             }

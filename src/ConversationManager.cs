@@ -527,8 +527,7 @@ public class ConversationManager : Manager
         // Move Everything Back
         foreach (MessageChunkHolder pool in conversationHolders)
         {
-            Vector3 pos = pool.transform.position;
-            pos = pool.transform.position + new Vector3(0, heightForTransform, 0);
+            Vector3 pos = pool.transform.position + new Vector3(0, heightForTransform, 0);
             // Earlier messages move in world space, while the new one lerps locally to
             // playerMessagePos.
             StartCoroutine(SetImagePositionDelayed(pool.transform, pos, 1, false));  // Lerp to position

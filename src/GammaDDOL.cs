@@ -33,7 +33,6 @@ public class GammaDDOL : MonoBehaviour
     public void SetVolumeIntensity(float _intensity)
     {
         float value = Mathf.Pow(2, _intensity);
-        Color test = new Color(1 * value, 1 * value, 1 * value);
-        colourAdj.colorFilter.value = test;
+        colourAdj.colorFilter.value = new Color(value, value, value);
     }
 }
