@@ -9,8 +9,8 @@ public class SliderSFX : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     [SerializeField] private Slider slider;
 
-    private string defualtStartSFX = "event:/Main Menu/SFX_Menu_Slider_Hold";
-    private string defualtHoldSFX = "event:/Main Menu/SFX_Menu_Slider_Release";
+    private string defaultHoldSFX = "event:/Main Menu/SFX_Menu_Slider_Hold";
+    private string defaultReleaseSFX = "event:/Main Menu/SFX_Menu_Slider_Release";
     [SerializeField] private StudioEventEmitter clickSFX;
     [SerializeField] private StudioEventEmitter slideSFX;
 
@@ -25,7 +25,6 @@ public class SliderSFX : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (loadEmitors)
         {
             Debug.Log("Reloading Slider : "+gameObject.name);
-            StudioEventEmitter[] emitters = transform.GetComponents<StudioEventEmitter>();
             // Every existing emitter is queued for removal before two fresh ones are added.
             foreach (StudioEventEmitter _emitter in transform.GetComponents<StudioEventEmitter>())
             {
@@ -34,8 +33,8 @@ public class SliderSFX : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             clickSFX = gameObject.AddComponent<StudioEventEmitter>();
             slideSFX = gameObject.AddComponent<StudioEventEmitter>();
             // clickSFX gets the release event, played on pointer up; slideSFX gets the hold event.
-            clickSFX.Event = defualtHoldSFX;
-            slideSFX.Event = defualtStartSFX;
+            clickSFX.Event = defaultReleaseSFX;
+            slideSFX.Event = defaultHoldSFX;
             slider = GetComponent<Slider>();
             loadEmitors = false;
         }
