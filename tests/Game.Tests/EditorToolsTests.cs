@@ -3,14 +3,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J22: the editor tools the builders use, and their rules.</summary>
+/// <summary>The editor tools the builders use, and their rules.</summary>
 public class EditorToolsTests : GameTest
 {
     private static List<T> List<T>(object _manager, string _field) => (List<T>)Field(_manager, _field);
     private static Color DrawingPixel(ChunkSO _chunk) => _chunk.DrawingImage.ImageTexture.GetPixel(4, 4);
 
     [Fact]
-    public void J22_TheToolsMadeTheLevelsConversationsAndWork()
+    public void TheToolsMadeTheLevelsConversationsAndWork()
     {
         Play("Level 1", "frames 1");
         ConversationManager convo = Find<ConversationManager>("Conversation 1");

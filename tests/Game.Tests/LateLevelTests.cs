@@ -3,7 +3,7 @@ using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 using Xunit;
 
-/// <summary>J16 to J18, through the Level 5, Level 6 and End Credits scenes.</summary>
+/// <summary>The late levels and the credits, through the Level 5, Level 6 and End Credits scenes.</summary>
 public class LateLevelTests : GameTest
 {
     private static T Effect<T>(string _volume) where T : VolumeComponent
@@ -13,7 +13,7 @@ public class LateLevelTests : GameTest
     }
 
     [Fact]
-    public void J16_TheChunkDrivesTheMusicAndItsCompletionEndsTheLevel()
+    public void TheChunkDrivesTheMusicAndItsCompletionEndsTheLevel()
     {
         Play("Level 5", "wait 0.2\nclick Start Work\nwait 1.1");
         Assert.Equal(1, Parameter("Work_Completed"));
@@ -37,7 +37,7 @@ public class LateLevelTests : GameTest
     }
 
     [Fact]
-    public void J17_TheEndingTriggerZoomsBlacksOutAndLoadsTheCredits()
+    public void TheEndingTriggerZoomsBlacksOutAndLoadsTheCredits()
     {
         Play("Level 6", "wait 4.2\ndown D\nwait 1.6\nup D\nwait 5");
         Camera main = Find<Camera>("Main Camera");
@@ -58,7 +58,7 @@ public class LateLevelTests : GameTest
     }
 
     [Fact]
-    public void J18_TheCreditsShowTheSkipButtonAndSwapToTheMenu()
+    public void TheCreditsShowTheSkipButtonAndSwapToTheMenu()
     {
         Play("End Credits", "wait 1.9");
         Assert.False(Engine.Find("Skip").activeSelf);

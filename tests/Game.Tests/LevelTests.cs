@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J5, J6 and J10 to J15, J19, J20, through the Level 1, Level 4 and Level TUT scenes.</summary>
+/// <summary>The level rig and its parts, through the Level 1, Level 4 and Level TUT scenes.</summary>
 public class LevelTests : GameTest
 {
     public const string WalkToNPC = "mouse 960 540\ndown D\nwait 1.6\nup D\nframes 5\n";
@@ -14,7 +14,7 @@ public class LevelTests : GameTest
     private static bool Active(string _name) => Engine.Find(_name).activeInHierarchy;
 
     [Fact]
-    public void J5_WalkingMovesThePlayerAndTheCameraFollowsAndBobs()
+    public void WalkingMovesThePlayerAndTheCameraFollowsAndBobs()
     {
         Play("Level 1", "mouse 960 540\ndown D\nframes 10\nup D\nframes 1");
         Transform player = Engine.Find("Player").transform;
@@ -37,7 +37,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J6_TheTriggerShowsTheButtonsAndStartOpensTheConversation()
+    public void TheTriggerShowsTheButtonsAndStartOpensTheConversation()
     {
         Play("Level 1", "wait 4.2\n" + WalkToNPC);
         Assert.True(Active("Convo Start") && Active("Convo Exit"));
@@ -59,7 +59,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J6_WhichConversationOpensFollowsTheWorkAndTheFirstConversation()
+    public void WhichConversationOpensFollowsTheWorkAndTheFirstConversation()
     {
         Play("Level 1", "frames 1");
         Manager.ActivateCurrentConversation();
@@ -77,7 +77,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J10_TheTimerCountsDownTicksFromTheWarningTimeAndEndsRed()
+    public void TheTimerCountsDownTicksFromTheWarningTimeAndEndsRed()
     {
         LoadScene("Level 1");
         Find<Timer>("Timer").Set("warningTime", new Vector2(2, 29));
@@ -99,7 +99,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J6_ALevelWithoutAnExitTriggerStillRegistersItsButtons()
+    public void ALevelWithoutAnExitTriggerStillRegistersItsButtons()
     {
         Engine.RegisterScene("No Exit", () =>
         {
@@ -116,7 +116,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J10_LevelOverFreezesTheClockAndReturnsTheTimeLeft()
+    public void LevelOverFreezesTheClockAndReturnsTheTimeLeft()
     {
         Play("Level 1", "wait 1");
         float left = Find<Timer>("Timer").LevelOver();
@@ -126,7 +126,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J11_TheExitTriggerShowsSuccessOrFailure()
+    public void TheExitTriggerShowsSuccessOrFailure()
     {
         Play("Level 1", "wait 1");
         Engine.Find("Exit Trigger").transform.position = Vector3.zero;
@@ -149,7 +149,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J12_EscapePausesAndResumesAndQuitLoadsTheMenu()
+    public void EscapePausesAndResumesAndQuitLoadsTheMenu()
     {
         Play("Level 1", "wait 4.2\npress Escape\nframes 1");
         Assert.Equal(0, Time.timeScale);
@@ -171,7 +171,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J12_ResumingKeepsMovementOffWhileDrawing()
+    public void ResumingKeepsMovementOffWhileDrawing()
     {
         Play("Level 1", "wait 4.2");
         Manager.SetDrawingState(true);
@@ -181,7 +181,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J13_FadeInShowsThePauseMenuAndNextLoadsTheNextScene()
+    public void FadeInShowsThePauseMenuAndNextLoadsTheNextScene()
     {
         Play("Main Menu", "frames 1");
         GameObject ddol = Engine.Find("DDOL");
@@ -211,7 +211,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J13_Level5DelayedCallWaitsInScaledTimeAndStopsWithItsObject()
+    public void Level5DelayedCallWaitsInScaledTimeAndStopsWithItsObject()
     {
         Engine.RegisterScene("Swap", () => Build.Add<SceneSwapper>("Swapper").SceneName = "Sandbox");
         Play("Swap", "frames 1");
@@ -239,7 +239,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J14_TheTutorialStartsLockedWithThePauseMenuShown()
+    public void TheTutorialStartsLockedWithThePauseMenuShown()
     {
         RuntimeManager.StudioSystem.setParameterByName("Music_FadeOut", 0.2f);
         Play("Level TUT", "frames 1");
@@ -258,7 +258,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J15_MusicFadesOutAndANewFadeReplacesTheRunningOne()
+    public void MusicFadesOutAndANewFadeReplacesTheRunningOne()
     {
         Play("Level 1", "click Music\nwait 2.5");
         Assert.Equal(1, Parameter("PC_Footsteps"));
@@ -272,7 +272,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J19_InLevelFourTheNPCTurnsSadAfterTheFirstConversationAndCriesAtTheEnd()
+    public void InLevelFourTheNPCTurnsSadAfterTheFirstConversationAndCriesAtTheEnd()
     {
         string level = System.IO.File.ReadAllText("level1.txt").Replace("Level 1 Work", "Level 4 Work");
         Play("Level 4", level.Substring(0, level.IndexOf("click Next")));
@@ -291,7 +291,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J20_ClickablesAnswerTheMouseAndTheHintFlashes()
+    public void ClickablesAnswerTheMouseAndTheHintFlashes()
     {
         Play("Level 1", "mouse 1824 864\nframes 1\npress Mouse0\nmouse 1824 216\nframes 1\npress Mouse0\nframes 1");
         Assert.Equal(new[] { "FMOD play event:/UI/Hover", "FMOD play event:/NPC/Happy", "FMOD play event:/UI/Click" },

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J1 to J4, through the Main Menu scene.</summary>
+/// <summary>Pages, settings, scene changes and UI sounds, through the Main Menu scene.</summary>
 public class MainMenuTests : GameTest
 {
     private static float Alpha(string _name) => Find<Graphic>(_name).color.a;
@@ -11,7 +11,7 @@ public class MainMenuTests : GameTest
     private static bool Interactable(string _name) => Find<Selectable>(_name).interactable;
 
     [Fact]
-    public void J1_PagesFadeInAndOutAndTheirButtonsWaitForTheFade()
+    public void PagesFadeInAndOutAndTheirButtonsWaitForTheFade()
     {
         Play("Main Menu", "wait 0.5");
         Assert.InRange(Alpha("Menu Panel"), 0.3f, 0.7f);
@@ -35,7 +35,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void J1_RequestsDuringAFadeAreIgnoredAndCreditsHideTheTitle()
+    public void RequestsDuringAFadeAreIgnoredAndCreditsHideTheTitle()
     {
         Play("Main Menu", "frames 5\nclick Hidden\nwait 1.1");
         Assert.False(Active("Hidden Page Panel"));
@@ -50,7 +50,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void J2_SettingsReachTheBusesAndTheFilterAndComeBackNextRun()
+    public void SettingsReachTheBusesAndTheFilterAndComeBackNextRun()
     {
         Play("Main Menu", "frames 1");
         Assert.Contains("\"masterVolume\":1", PlayerPrefs.GetString("Settings"));
@@ -77,7 +77,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void J3_PlayAndEndCreditsLoadTheirScenesAfterTheFade()
+    public void PlayAndEndCreditsLoadTheirScenesAfterTheFade()
     {
         Play("Main Menu", "wait 1.1\nclick Play\nwait 0.9");
         Assert.Equal("Main Menu", Engine.SceneName);
@@ -91,7 +91,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void J4_ButtonsAndSlidersPlayTheirSounds()
+    public void ButtonsAndSlidersPlayTheirSounds()
     {
         Play("Main Menu", "wait 1.1\nhover Play\nclick Controls");
         Assert.Equal(2, Find<Button>("Play").GetComponents<FMODUnity.StudioEventEmitter>().Length);

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J7 to J9 and the painting rules, through the Level 1 scene.</summary>
+/// <summary>Painting, the cursor and the painting rules, through the Level 1 scene.</summary>
 public class PaintingTests : GameTest
 {
     // The player's bubble, once the conversation has brought it to its drawing place.
@@ -18,7 +18,7 @@ public class PaintingTests : GameTest
     [Theory]
     [InlineData("Primary")]
     [InlineData("Secondary")]
-    public void J7_APaintedBubbleSnapsMovesUpAndTheNPCAnswersInItsColour(string _colour)
+    public void APaintedBubbleSnapsMovesUpAndTheNPCAnswersInItsColour(string _colour)
     {
         Play("Level 1", "wait 4.2\n" + LevelTests.WalkToNPC + "click Convo Start\nwait 4\nclick " + _colour + " Colour\n" + PaintBubble);
         ImageChunkSO bubble = (ImageChunkSO)Engine.Find("Level 1 Convo 1 Player (ImageChunkSO)").GetComponent<MessageChunkHolder>().Message.MessageChunk;
@@ -46,7 +46,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J8_TwoChunksInTwoColoursFinishTheWork()
+    public void TwoChunksInTwoColoursFinishTheWork()
     {
         Play("Level 1", "frames 1");
         Manager.ActivateWorkManager();
@@ -75,7 +75,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J9_TheCursorFollowsCyclesAndChangesSize()
+    public void TheCursorFollowsCyclesAndChangesSize()
     {
         Play("Level 1", "mouse 960 810\nframes 1");
         Assert.Equal(new Vector3(0, 2.5f, 0), Engine.Find("Cursor").transform.position);
@@ -116,7 +116,7 @@ public class PaintingTests : GameTest
     }
 
     [Fact]
-    public void J9_A4KMonitorUsesThe4KTrailWidth()
+    public void A4KMonitorUsesThe4KTrailWidth()
     {
         Play("Level 1", "screen 3840 2160\nframes 1");
         Assert.Equal(1f, Find<TrailRenderer>("Trail").startWidth);

@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J21 line prototypes and J23 debug helpers, through the Sandbox scene.</summary>
+/// <summary>Line prototypes and debug helpers, through the Sandbox scene.</summary>
 public class SandboxTests : GameTest
 {
     [Fact]
-    public void J21_DragOnTheCanvasDrawsLines()
+    public void DragOnTheCanvasDrawsLines()
     {
         Play("Sandbox", "drag 480 540 560 700 0.2");
 
@@ -22,7 +22,7 @@ public class SandboxTests : GameTest
     }
 
     [Fact]
-    public void J21_APlayerHitEndsTheLine()
+    public void APlayerHitEndsTheLine()
     {
         // Over the Player area the line ends; coming back while held does not resume it.
         Play("Sandbox", "mouse 480 540\ndown Mouse0\nframes 1\nmouse 700 540\nframes 1\nmouse 1500 540\nframes 1\nmouse 600 540\nframes 1\nup Mouse0\nframes 1");
@@ -38,7 +38,7 @@ public class SandboxTests : GameTest
     }
 
     [Fact]
-    public void J23_ResolutionIsLoggedEachFrameAndTheCameraGizmoFollowsItsProjection()
+    public void ResolutionIsLoggedEachFrameAndTheCameraGizmoFollowsItsProjection()
     {
         Play("Sandbox", "screen 3840 2160\nframes 3\ngizmos");
         Assert.Equal(3, Count("3840 x 2160 @ 60Hz"));
