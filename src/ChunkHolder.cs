@@ -107,13 +107,13 @@ public abstract class ChunkHolder : MonoBehaviour
     {
         // Need to transform our 2D coordinates to our 1D array here.
         // My formula for this is [ y * (number of pixels in a row) + x = array index ]
-        int length = ((int)GetChunkSO().DrawingImage.ImageSprite.rect.width) * y + x; // this makes sure we scale to the correct element of the array
-        if (length > currentColors.Length || length < 0)
+        int pixelIndex = ((int)GetChunkSO().DrawingImage.ImageSprite.rect.width) * y + x; // this makes sure we scale to the correct element of the array
+        if (pixelIndex > currentColors.Length || pixelIndex < 0)
         {
             return;
         }
         // My way of doing a pixel perfect checkand aslo making sure we arent somehow going out of bounds, as our currentColors are in 255 scale and our color array is 0-1
-        if (GetChunkSO().DrawingImage.ColorArray.Length > length)
+        if (GetChunkSO().DrawingImage.ColorArray.Length > pixelIndex)
         {
             if (_colorOfPen)
             {
@@ -122,16 +122,16 @@ public abstract class ChunkHolder : MonoBehaviour
                  * 1. If it doesnt contain the color lets add a pixel
                  * 2. then subtract from secondary color if it is up to date with the pixel we are changing.
                  */
-                Color types = currentColors[length];
+                Color pixelColour = currentColors[pixelIndex];
                 // Only counts a pixel that is not already the primary colour, so repainting the
                 // same spot never counts it twice.
-                if (types != GetChunkSO().PrimaryImage.ColorArray[length])
+                if (pixelColour != GetChunkSO().PrimaryImage.ColorArray[pixelIndex])
                 {
                     GetChunkSO().AddPixelToPrimary();
                     // Removes a pixel from the secondary count only if it really held the
                     // secondary colour, so the two counts stay consistent.
-                    if (currentColors[length] == GetChunkSO().SecondaryImage.ColorArray[length]) GetChunkSO().SubtractPixelToSecondary();
-                    currentColors[length] = new Color(GetChunkSO().PrimaryImage.ColorArray[length].r, GetChunkSO().PrimaryImage.ColorArray[length].g, GetChunkSO().PrimaryImage.ColorArray[length].b, GetChunkSO().PrimaryImage.ColorArray[length].a);
+                    if (currentColors[pixelIndex] == GetChunkSO().SecondaryImage.ColorArray[pixelIndex]) GetChunkSO().SubtractPixelToSecondary();
+                    currentColors[pixelIndex] = new Color(GetChunkSO().PrimaryImage.ColorArray[pixelIndex].r, GetChunkSO().PrimaryImage.ColorArray[pixelIndex].g, GetChunkSO().PrimaryImage.ColorArray[pixelIndex].b, GetChunkSO().PrimaryImage.ColorArray[pixelIndex].a);
                 }
 
             }
@@ -143,12 +143,12 @@ public abstract class ChunkHolder : MonoBehaviour
                  * 1. If it doesnt contain the color lets add a pixel
                  * 2. then subtract from primary color if it is up to date with the pixel we are changing.
                  */
-                Color types = currentColors[length];
-                if (types != GetChunkSO().SecondaryImage.ColorArray[length])
+                Color pixelColour = currentColors[pixelIndex];
+                if (pixelColour != GetChunkSO().SecondaryImage.ColorArray[pixelIndex])
                 {
                     GetChunkSO().AddPixelToSecondary();
-                    if (currentColors[length] == GetChunkSO().PrimaryImage.ColorArray[length]) GetChunkSO().SubtractPixelToPrimary();
-                    currentColors[length] = new Color(GetChunkSO().SecondaryImage.ColorArray[length].r, GetChunkSO().SecondaryImage.ColorArray[length].g, GetChunkSO().SecondaryImage.ColorArray[length].b, GetChunkSO().SecondaryImage.ColorArray[length].a);
+                    if (currentColors[pixelIndex] == GetChunkSO().PrimaryImage.ColorArray[pixelIndex]) GetChunkSO().SubtractPixelToPrimary();
+                    currentColors[pixelIndex] = new Color(GetChunkSO().SecondaryImage.ColorArray[pixelIndex].r, GetChunkSO().SecondaryImage.ColorArray[pixelIndex].g, GetChunkSO().SecondaryImage.ColorArray[pixelIndex].b, GetChunkSO().SecondaryImage.ColorArray[pixelIndex].a);
                 }
             }
         }
