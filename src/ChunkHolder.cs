@@ -43,9 +43,6 @@ public abstract class ChunkHolder : MonoBehaviour
         // Works out the stroke length in pixels this frame. The thresholds shrink as the brush
         // gets wider: with width 10, over 90 pixels counts as fast and over 60 as medium.
         float currentDistance = Vector2.Distance(_startPoint, _endPoint);
-        Vector2 direction = (_startPoint - _endPoint).normalized;
-        //Cast fmod string out
-        RuntimeManager.StudioSystem.getParameterByName("Scrubbing_Speed", out var _value);
         // These flags stop the same speed being set again while it stays in that band. A fast
         // stroke that stays fast falls through to the lower branches instead.
         if (currentDistance > (3 * (40 - _width)) && wasFast == false)

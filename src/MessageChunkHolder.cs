@@ -136,7 +136,6 @@ public class MessageChunkHolder : ChunkHolder
         {
             transform.name = _msg.GetCurrentActiveChunk().ToString();
             gameObject.layer = 0;
-            NPCChunkSO passSO = (NPCChunkSO)_msg.GetCurrentActiveChunk();
             spriteRend.sprite = null;
             spriteRend.sortingOrder = 0;
             if (col != null)

@@ -19,7 +19,6 @@ public class TutorialManager : MonoBehaviour
 
     private void Start()
     {
-        RuntimeManager.StudioSystem.getParameterByName("Unity_Level", out float temp);
         // The tutorial starts with player and cursor movement locked until another step unlocks
         // them.
         managerSO.SetPlayerMovementState(false);
@@ -28,7 +27,5 @@ public class TutorialManager : MonoBehaviour
         // Sets the level parameter to 0 and restores full music volume, undoing any fade left from
         // a previous scene.
         RuntimeManager.StudioSystem.setParameterByName("Music_FadeOut", 1);
-
-        RuntimeManager.StudioSystem.getParameterByName("Unity_Level", out temp);
     }
 }
