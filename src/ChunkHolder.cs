@@ -14,7 +14,6 @@ public abstract class ChunkHolder : MonoBehaviour
     private DrawableChunkSO chunkSO;
     bool wasFast;
     bool wasMeduim;
-    private float stepCounterTesting = 1f;
     public virtual void PenBrush(Vector2 _worldPoint, int _penWidth, bool _colorOfPen)
     {
         // Convert world point to pixel pos
@@ -49,31 +48,25 @@ public abstract class ChunkHolder : MonoBehaviour
         {
             wasFast = true;
             wasMeduim = false;
-            stepCounterTesting = 0.1f;
             RuntimeManager.StudioSystem.setParameterByName("Scrubbing_Speed", 1);
         }
         else if (currentDistance > (2 * (40 - _width)) && wasMeduim == false)
         {
             wasFast = false;
             wasMeduim = true;
-            stepCounterTesting = 0.75f;
             RuntimeManager.StudioSystem.setParameterByName("Scrubbing_Speed", 0.66f);
         }
         else if (currentDistance != 0)
         {
             wasFast = false;
             wasMeduim = false;
-            stepCounterTesting = 1f;
             RuntimeManager.StudioSystem.setParameterByName("Scrubbing_Speed", 0.33f);
         }
 
         Vector2 currentDrawingPos = _startPoint;
         // otherwise we will need to interpolate between
         float lerpSteps = 1 / currentDistance;
-        //Stepcountertesting is Unfortunatelly a set of magic number in all honesty. which we would never usually do apart from this situation,
-        //Stepcounter testing is fine tuned just so that its not too laggy but also to make sure that sound plays,
-        //Currently we play a sound per render per step, we need to make sure that theres isnt an excessive amount set
-        //However the brush needs to leave no gap, so the whole segment is painted and stepCounterTesting no longer cuts it short
+        //The brush needs to leave no gap, so the whole segment is painted
         for (float lerp = 0; lerp <= 1; lerp += lerpSteps)
         {
             currentDrawingPos = Vector2.Lerp(_startPoint, _endPoint, lerp);
